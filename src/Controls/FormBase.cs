@@ -1,0 +1,70 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+
+namespace Garlavel.Controls
+{
+    /// <summary>
+    /// Base form that brings back its normal size after a minimize and restore.
+    /// </summary>
+    public class FormBase : Form
+    {
+        /// <summary>
+        /// Fields instead of constants because IntPtr cannot be const.
+        /// </summary>
+        private IntPtr SC_MAXIMIZE = new IntPtr(0xF030);
+        private IntPtr SC_RESTORE = new IntPtr(0xF120);
+        private IntPtr SC_MINIMIZE = new IntPtr(0xF020);
+        private const int WM_SYSCOMMAND = 0x0112;
+
+        /// <summary>
+        /// Size at the moment the window was last normal, used when restoring.
+        /// </summary>
+        private System.Drawing.Size SizeOld;
+
+        public virtual void OnInterface()
+        {
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // FormBase
+            // 
+            this.ClientSize = new System.Drawing.Size(284, 261);
+            this.Name = "FormBase";
+            this.ResumeLayout(false);
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            // Catches the first shown size so a restore before any minimize has a value.
+            SizeOld = Size;
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == WM_SYSCOMMAND && m.WParam == SC_MINIMIZE)
+            {
+                // Saved only from the normal state so a maximized size is never stored.
+                if (WindowState == FormWindowState.Normal)
+                {
+                    SizeOld = Size;
+                }
+            }
+            else if (m.Msg == WM_SYSCOMMAND && m.WParam == SC_RESTORE)
+            {
+                // Applied before the base call, while the window still reports Minimized.
+                if (WindowState == FormWindowState.Minimized)
+                {
+                    Size = SizeOld;
+                }
+            }
+
+            // Always passed on so Windows still minimizes and restores the window.
+            base.WndProc(ref m);
+        }
+    }
+}
