@@ -8,7 +8,7 @@ namespace Garlavel
     /// <summary>
     /// Each method opens its own DbSql in a using block, so no connection outlives a single call.
     /// </summary>
-    public class DbCFeSql
+    public partial class DbCFeSql
     {
         public DataTable ExportaXml_ConsultaNotasParaRelatorio(DateTime perirodoInicial, DateTime periodoFinal, int[] maquinas)
         {
@@ -105,32 +105,6 @@ namespace Garlavel
 
                     db.ExecuteNonQuery(sql);
                 }
-            }
-        }
-
-        public void DELETE_RegistrosSemVinculos(int[] links)
-        {
-            string deleteAlerta, deleteNotas;
-
-            // A null or empty list deletes every row in both tables. Otherwise rows with Link <= 0
-            // or a Link in the list are kept.
-            if (links == null || links.Length == 0)
-            {
-                deleteNotas = string.Format("DELETE FROM Tabela_CFe_Nota");
-                deleteAlerta = string.Format("DELETE FROM Tabela_CFe_Alerta");
-            }
-            else
-            {
-                string[] array = Array.ConvertAll(links, link => link.ToString());
-                deleteNotas = string.Format("DELETE FROM Tabela_CFe_Nota WHERE Link > 0 AND NOT Link IN({0})", string.Join(", ", array));
-                deleteAlerta = string.Format("DELETE FROM Tabela_CFe_Alerta WHERE Link > 0 AND NOT Link IN({0})", string.Join(", ", array));
-            }
-
-            using (DbSql db = new DbSql())
-            {
-                // Runs as two separate statements. Notes are deleted before alerts.
-                db.ExecuteNonQuery(deleteNotas);
-                db.ExecuteNonQuery(deleteAlerta);
             }
         }
 

@@ -10,7 +10,7 @@ namespace Garlavel
     /// and keeps the rows of tables tied to it. Each method opens and disposes its own DbSql
     /// connection.
     /// </summary>
-    public class DbCFeSql
+    public partial class DbCFeSql
     {
         /// <summary>
         /// Returns the affected row count as text. The WHERE makes the write happen once: a row
@@ -152,62 +152,6 @@ WHERE Link = @Link AND StatusPedido <> @StatusPedido AND ID_Unidade_Negocio = @I
                 int resultDados = db.ExecuteNonQuery(script, parameters);
                 return resultDados.ToString();
             }
-        }
-
-        /// <summary>
-        /// Writes one message and then one unread row (Lido = 0) per recipient. Returns false when
-        /// there is no current business unit, no recipients, or the message insert affects nothing.
-        /// The two inserts are not in one transaction, so the message row can remain without
-        /// recipients.
-        /// </summary>
-        public bool INSERT_Mensagem(int remetenteCodigo, int[] destinatarios, string mensagem)
-        {
-            bool res = false;
-            using (DbSql db = new DbSql())
-            {
-                if (db.IdUnidadeAtual == null)
-                    return false;
-                if (destinatarios.Length == 0)
-                    return false;
-
-                // The new Codigo comes from NovoID, not from an identity column, and is reused as
-                // ID_Mensagem in the second insert.
-                int idMensagem = db.NovoID("Tabela_MensagensAplicativo", "Codigo");
-
-                string script = @"INSERT INTO Tabela_MensagensAplicativo (Codigo, Remetente_Codigo, DataHora, Mensagem) 
-VALUES (@Codigo, @Remetente_Codigo, GETDATE(), CAST(@Mensagem AS TEXT))";
-                Dictionary<string, object> parameters = new Dictionary<string, object>();
-                parameters["Codigo"] = idMensagem;
-                parameters["Remetente_Codigo"] = remetenteCodigo;
-                parameters["Mensagem"] = mensagem;
-                int rows = db.ExecuteNonQuery(script, parameters);
-                if (rows <= 0)
-                    return false;
-
-                StringBuilder scriptDestinatarios = new StringBuilder();
-                Dictionary<string, int> parsDestinatarios = new Dictionary<string, int>();
-                foreach (int item in destinatarios)
-                {
-                    if (scriptDestinatarios.Length > 0)
-                        scriptDestinatarios.Append(", ");
-                    // Each parameter name is built from the builder length before the tuple is
-                    // appended, so every name differs. For example, the first is
-                    // @DestinatarioCodigo0 and the second @DestinatarioCodigo25. A duplicate
-                    // recipient still gets its own row.
-                    string key = "@DestinatarioCodigo" + scriptDestinatarios.Length.ToString();
-                    scriptDestinatarios.Append("(@IDMensagem, " + key + ", 0)");
-                    parsDestinatarios[key] = item;
-                }
-
-                script = "INSERT INTO Tabela_MensagensAplicativo_Funcionario (ID_Mensagem, Destinatario_Codigo, Lido) VALUES " + scriptDestinatarios.ToString();
-                Dictionary<string, object> parametersDest = new Dictionary<string, object>();
-                parametersDest["IDMensagem"] = idMensagem;
-                foreach (KeyValuePair<string, int> item in parsDestinatarios)
-                    parametersDest[item.Key] = item.Value;
-                rows = db.ExecuteNonQuery(script, parametersDest);
-                res = rows > 0;
-            }
-            return res;
         }
     }
 }

@@ -1,0 +1,36 @@
+-- Tabelas do ERP que o Controle CF-e lê, só com as colunas que ele usa.
+-- As tabelas Tabela_CFe_* e Tabela_Sped_Contabilista o próprio programa cria ao iniciar.
+CREATE TABLE Tabela_Config (Minha_UN INT);
+CREATE TABLE Tabela_Nota1 (Link INT, Numero INT, Dia DATETIME, Num_maquina INT, Cliente INT, Tipo_Impressao INT, StatusNFe INT, Unidade_Negocio INT, ChaveNFe VARCHAR(44));
+CREATE TABLE Tabela_Cli (Codigo INT, Nome VARCHAR(60), CPF_CGC VARCHAR(18));
+CREATE TABLE TABELA_FUN (Codigo INT, Nome VARCHAR(60), Administrativo BIT, LOJA INT);
+CREATE TABLE Tabela_Mensagem (Dia DATETIME, Aplicativo INT, Maquina VARCHAR(30), Funcionario INT, FuncionarioOrigem INT, Mensagem MEMO);
+CREATE TABLE Tabela_UF (Sigla VARCHAR(2));
+INSERT INTO Tabela_Config (Minha_UN) VALUES (1);
+INSERT INTO Tabela_UF (Sigla) VALUES ('AC');
+INSERT INTO Tabela_UF (Sigla) VALUES ('AL');
+INSERT INTO Tabela_UF (Sigla) VALUES ('AM');
+INSERT INTO Tabela_UF (Sigla) VALUES ('AP');
+INSERT INTO Tabela_UF (Sigla) VALUES ('BA');
+INSERT INTO Tabela_UF (Sigla) VALUES ('CE');
+INSERT INTO Tabela_UF (Sigla) VALUES ('DF');
+INSERT INTO Tabela_UF (Sigla) VALUES ('ES');
+INSERT INTO Tabela_UF (Sigla) VALUES ('GO');
+INSERT INTO Tabela_UF (Sigla) VALUES ('MA');
+INSERT INTO Tabela_UF (Sigla) VALUES ('MG');
+INSERT INTO Tabela_UF (Sigla) VALUES ('MS');
+INSERT INTO Tabela_UF (Sigla) VALUES ('MT');
+INSERT INTO Tabela_UF (Sigla) VALUES ('PA');
+INSERT INTO Tabela_UF (Sigla) VALUES ('PB');
+INSERT INTO Tabela_UF (Sigla) VALUES ('PE');
+INSERT INTO Tabela_UF (Sigla) VALUES ('PI');
+INSERT INTO Tabela_UF (Sigla) VALUES ('PR');
+INSERT INTO Tabela_UF (Sigla) VALUES ('RJ');
+INSERT INTO Tabela_UF (Sigla) VALUES ('RN');
+INSERT INTO Tabela_UF (Sigla) VALUES ('RO');
+INSERT INTO Tabela_UF (Sigla) VALUES ('RR');
+INSERT INTO Tabela_UF (Sigla) VALUES ('RS');
+INSERT INTO Tabela_UF (Sigla) VALUES ('SC');
+INSERT INTO Tabela_UF (Sigla) VALUES ('SE');
+INSERT INTO Tabela_UF (Sigla) VALUES ('SP');
+INSERT INTO Tabela_UF (Sigla) VALUES ('TO');
