@@ -6,6 +6,7 @@ namespace Garlavel {
         Nenhum,
         Sucesso,
         Erro,
-        Falha
+        Falha,
+        Iniciando
     }
 }

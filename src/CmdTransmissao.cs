@@ -25,7 +25,7 @@ namespace Garlavel
             }
             verificando = true;
 
-            string file = Path.Combine(this.Processo.Servidor.GetCaminhoServidorLocal(), @"DLLs\Resposta.cfe");
+            string file = Path.Combine(this.Processo.Servidor.GetCaminhoServidorLocal(), "DLLs", this.ArquivoResposta);
             string[] resposta = null;
             try
             {
@@ -82,6 +82,14 @@ namespace Garlavel
                 }
             }
             verificando = false;
+        }
+
+        /// <summary>
+        /// Arquivo, na pasta DLLs, em que o autorizador responde.
+        /// </summary>
+        protected virtual string ArquivoResposta
+        {
+            get { return "Resposta.cfe"; }
         }
 
         public override string Parametro

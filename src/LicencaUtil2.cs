@@ -1628,7 +1628,7 @@ namespace Garlavel {
             // Licence files live under the user's profile folder: "Temp" for demo commands,
             // "Storage" for the others.
             vPathTemp = Environment.GetEnvironmentVariable("USERPROFILE");
-            vUsuario = new System.IO.DirectoryInfo(vPathTemp).Name;
+            vUsuario = string.IsNullOrEmpty(vPathTemp) ? null : new System.IO.DirectoryInfo(vPathTemp).Name;
             //
             if (string.IsNullOrEmpty(vPathTemp)) {
                 xRetorno = vRetGarlavelVersao + "FALSE;CAMINHO INVÁLIDO PARA INSTALAÇÃO.";

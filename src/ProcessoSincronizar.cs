@@ -302,7 +302,7 @@ namespace Garlavel
                 // listed instead of only the configured months.
                 if (this.Periodos.Count == 0 || this.Periodos.FirstOrDefault(f => f == "????") != null)
                 {
-                    filtro = Path.Combine(Path.Combine(item.Caminho, "XML\\CFe"), string.Format("PDV{0:00}", item.Numero));
+                    filtro = Path.Combine(item.Caminho, "XML", "CFe", string.Format("PDV{0:00}", item.Numero));
                     if (Directory.Exists(filtro))
                     {
                         lstDirs.AddRange(Directory.GetDirectories(filtro, "????-??"));
@@ -318,7 +318,7 @@ namespace Garlavel
                         filtro = string.Format("??{0}-{1}", periodo.Substring(0, 2), periodo.Substring(2, 2));
                         try
                         {
-                            lstDirs.AddRange(Directory.GetDirectories(Path.Combine(Path.Combine(item.Caminho, "XML\\CFe"), string.Format("PDV{0:00}", item.Numero)), filtro));
+                            lstDirs.AddRange(Directory.GetDirectories(Path.Combine(item.Caminho, "XML", "CFe", string.Format("PDV{0:00}", item.Numero)), filtro));
                         }
                         catch (Exception)
                         {

@@ -28,7 +28,7 @@ namespace Garlavel
         /// <summary>
         /// Caminho local dos XML's no servidor
         /// </summary>
-        public const string CAMINHO_LOCAL_XMLs = @"XML\CFe";
+        public static readonly string CAMINHO_LOCAL_XMLs = Path.Combine("XML", "CFe");
 
         /// <summary>
         /// Filtro para achar XML's de vendas autorizados
@@ -53,17 +53,17 @@ namespace Garlavel
         /// <summary>
         /// Arquivo que contém a nota que será enviada pelo CFe.
         /// </summary>
-        private const string ARQUIVO_NOTA = "NOTA.CFE";
+        internal const string ARQUIVO_NOTA = "NOTA.CFE";
 
         /// <summary>
         /// Arquivo de escrita utilizado para enviar a nota para o CFe.
         /// </summary>
-        private const string ARQUIVO_NOTA_TEMP = "NOTA.TMP";
+        internal const string ARQUIVO_NOTA_TEMP = "NOTA.TMP";
 
         /// <summary>
         /// Arquivo para terminar servico
         /// </summary>
-        private const string ARQUIVO_TERMINAR = "TERMINAR.CFE";
+        internal const string ARQUIVO_TERMINAR = "TERMINAR.CFE";
 
         /// <summary>
         /// Arquivo de contingência Garlavel CFe
@@ -1582,9 +1582,9 @@ namespace Garlavel
                 LogGerou(this, new LogEventArgs(mensagem));
             }
 
-            // The file is written only when NaoGerarLog is true. One file per day goes into the
-            // LOGs folder under the application base.
-            if (this.NaoGerarLog)
+            // The file is written unless NaoGerarLog is set. One file per day goes into the LOGs
+            // folder under the application base.
+            if (!this.NaoGerarLog)
             {
                 try
                 {
@@ -1731,7 +1731,8 @@ namespace Garlavel
                         // false.
                         row["Erro"] = item.Field<bool?>("Erro") ?? false;
                         row["Tentativa"] = item["Tentativa"];
-                        row["TentativaLimite"] = item["TentativaLimite"];
+                        row["TentativaLimite"] = item.IsNull("TentativaLimite") ? 0 : item["TentativaLimite"];
+                        row["LimiteTentativas"] = this.TransmissaoLimiteTentativas;
                         row["Ultima"] = item["Ultima"];
                         row["Autorizado"] = false;
                         this.Cupoms.Rows.Add(row);
@@ -2560,8 +2561,8 @@ ORDER BY Tabela_Nota1.Dia DESC";
 
         #region Parametros Usados
 
-        public const string APLICACAO_AUTORIZADOR = "DLLs\\GarlavelCFe.dll";
-        public const string APLICACAO_RETORNO = "DLLs\\Resposta.cfe";
+        public static readonly string APLICACAO_AUTORIZADOR = Path.Combine("DLLs", GARLAVEL_CFE_DLL);
+        public static readonly string APLICACAO_RETORNO = Path.Combine("DLLs", "Resposta.cfe");
 
         #endregion
     }

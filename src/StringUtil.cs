@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 namespace Garlavel
 {
-    public class StringUtil
+    public static class StringUtil
     {
         static Dictionary<string, string[]> regras;
         public static bool ValidaEmail(string email)
@@ -75,7 +75,7 @@ namespace Garlavel
             return texto;
         }
 
-        public static string SomenteNumeros(string texto)
+        public static string SomenteNumeros(this string texto)
         {
             return System.Text.RegularExpressions.Regex.Replace(texto, "[^0-9]", "");
         }

@@ -1,0 +1,15 @@
+namespace Garlavel
+{
+    public static class Program
+    {
+        /// <summary>
+        /// A licença deste computador.
+        /// </summary>
+        public static LicencaUtil2 Lic;
+
+        public static string VersaoAtual
+        {
+            get { return ProgramUtil.GetVersaoAtual(); }
+        }
+    }
+}
