@@ -7,8 +7,9 @@
 // DLLs/NOTA.CFE in DLLs/RESPOSTA.CFE, and ends on DLLs/TERMINAR.CFE or after a while idle.
 //
 // The answer holds LINK=, RESULTADO= (OK, ERRO, or FALHA) and MENSAGEM= lines: ERRO when the
-// receipt is not in Tabela_Nota1, FALHA while its contingency XML is not yet in the server's XML
-// folder, else OK after it takes the receipt out of contingency (StatusNFe 9 to 1).
+// receipt is not in Tabela_Nota1 or has no access key, FALHA while its contingency XML is not yet
+// in the server's XML folder, else OK after it takes the receipt out of contingency (StatusNFe 9
+// to 1).
 using System;
 using System.IO;
 using System.Text;
@@ -34,17 +35,17 @@ namespace GarlavelCFe
 
         private static void Servico()
         {
-            FileStream trava;
-            try
+            // The lock (fcntl, held until the process ends) keeps a second service from starting.
+            using (FileStream trava = new FileStream(Path.Combine(Pasta, "GarlavelCFe.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
-                trava = new FileStream(Path.Combine(Pasta, "GarlavelCFe.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
-            }
-            catch (IOException)
-            {
-                return;
-            }
-            using (trava)
-            {
+                try
+                {
+                    trava.Lock(0, 1);
+                }
+                catch (IOException)
+                {
+                    return;
+                }
                 string nota = Path.Combine(Pasta, "NOTA.CFE");
                 string terminar = Path.Combine(Pasta, "TERMINAR.CFE");
                 DateTime ultima = DateTime.Now;
@@ -96,15 +97,15 @@ namespace GarlavelCFe
                 cmd.CommandText = "SELECT ChaveNFe FROM Tabela_Nota1 WHERE Link = @Link";
                 cmd.Parameters.AddWithValue("@Link", link);
                 object chave = cmd.ExecuteScalar();
-                if (chave == null)
+                if (chave == null || chave == DBNull.Value)
                 {
                     resultado = "ERRO";
-                    mensagem = string.Format("Cupom {0} não encontrado na base de dados.", link);
+                    mensagem = string.Format("Cupom {0} sem chave de acesso ou fora da base de dados.", link);
                     return;
                 }
                 string xmls = Path.Combine(Path.GetDirectoryName(Pasta.TrimEnd(Path.DirectorySeparatorChar)), "XML", "CFe");
                 string xml = chave + "-CFe_Cont.XML";
-                if (chave == DBNull.Value || !Directory.Exists(xmls) || Directory.GetFiles(xmls, xml, SearchOption.AllDirectories).Length == 0)
+                if (!Directory.Exists(xmls) || Directory.GetFiles(xmls, xml, SearchOption.AllDirectories).Length == 0)
                 {
                     resultado = "FALHA";
                     mensagem = string.Format("O Xml {0} ainda não está no servidor.", xml);

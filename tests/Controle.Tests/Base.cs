@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Garlavel;
 using Xunit;
 
@@ -18,6 +21,11 @@ namespace Controle.Tests
 
         protected Base()
         {
+            TableCupoms.Table.Rows.Clear();
+            foreach (string arquivo in Directory.GetFiles(Path.Combine(Pasta, "DLLs")).Where(item => !item.EndsWith(".dll")))
+                File.Delete(arquivo);
+            foreach (string pasta in new[] { "XML", "LOGs" }.Select(item => Path.Combine(Pasta, item)).Where(Directory.Exists))
+                Directory.Delete(pasta, true);
             File.Delete(Path.Combine(Pasta, "Garlavel.mdb"));
             Script(new DbSql(), "Garlavel.sql");
             new DbCFe(new DbSql()).Atualizar();
@@ -28,6 +36,71 @@ namespace Controle.Tests
             string texto = string.Join("\n", File.ReadAllLines(Path.Combine(Pasta, "Dados", arquivo)).Where(linha => !linha.StartsWith("--")));
             foreach (string sql in texto.Split(';').Where(item => item.Trim().Length > 0))
                 db.ExecuteNonQuery(sql);
+        }
+
+        /// <summary>
+        /// One tick of the process's timer.
+        /// </summary>
+        protected static void Rodar(Processo processo)
+        {
+            typeof(Processo).GetMethod("fTimer_Tick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(processo, new object[] { null, EventArgs.Empty });
+        }
+
+        protected static T Processo<T>(Servidor servidor) where T : Processo
+        {
+            return servidor.Processos.OfType<T>().Single();
+        }
+
+        /// <summary>
+        /// Runs the message loop until the condition holds (or 30 s pass).
+        /// </summary>
+        protected static bool Esperar(Func<bool> condicao)
+        {
+            Stopwatch relogio = Stopwatch.StartNew();
+            while (!condicao() && relogio.Elapsed.TotalSeconds < 30)
+            {
+                Application.DoEvents();
+                System.Threading.Thread.Sleep(20);
+            }
+            return condicao();
+        }
+
+        /// <summary>
+        /// Authorizer stand-in processes running now.
+        /// </summary>
+        protected static int Autorizadores()
+        {
+            return Directory.GetDirectories("/proc").Count(pasta =>
+            {
+                try { return File.ReadAllText(Path.Combine(pasta, "cmdline")).Contains("GarlavelCFe.dll"); }
+                catch (Exception) { return false; }
+            });
+        }
+
+        /// <summary>
+        /// A licence for this many PDVs, set as Program.Main would leave it.
+        /// </summary>
+        protected static void Licenca(int pdvs)
+        {
+            Program.Lic = new LicencaUtil2() { PDVs = pdvs, Programa = "CFE", Nome = "LOJA TESTE", NumeroSerie = "123-45678", Maquina = "01", NSU = "HD01" };
+        }
+
+        /// <summary>
+        /// An NFC-e access key: the month at 2-5 and the PDV (series) at 22-24.
+        /// </summary>
+        protected static string Chave(int pdv, int numero, string anoMes = "2612")
+        {
+            return string.Format("43{0}1234567800019565{1:000}{2:000000000}9123456780", anoMes, pdv, numero);
+        }
+
+        /// <summary>
+        /// A contingency XML of the receipt in the server's XML folder.
+        /// </summary>
+        protected static void XmlNoServidor(string chave, int pdv)
+        {
+            string pasta = Path.Combine(Pasta, "XML", "CFe", string.Format("PDV{0:00}", pdv), "20" + chave.Substring(2, 2) + "-" + chave.Substring(4, 2));
+            Directory.CreateDirectory(pasta);
+            File.WriteAllText(Path.Combine(pasta, chave + "-CFe_Cont.XML"), "<CFe/>");
         }
 
         protected static void Sql(string sql)
