@@ -103,6 +103,42 @@ namespace Controle.Tests
             File.WriteAllText(Path.Combine(pasta, chave + "-CFe_Cont.XML"), "<CFe/>");
         }
 
+        /// <summary>
+        /// A free TCP port on this machine.
+        /// </summary>
+        protected static int Porta()
+        {
+            System.Net.Sockets.TcpListener escuta = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            escuta.Start();
+            int porta = ((System.Net.IPEndPoint)escuta.LocalEndpoint).Port;
+            escuta.Stop();
+            return porta;
+        }
+
+        /// <summary>
+        /// Starts one of Debian's Python servers and waits until it listens on the port.
+        /// </summary>
+        protected static Process Python(string argumentos, int porta)
+        {
+            Process servidor = Process.Start(new ProcessStartInfo("/usr/bin/python3", argumentos) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
+            servidor.ErrorDataReceived += (sender, e) => { };
+            servidor.BeginErrorReadLine();
+            servidor.BeginOutputReadLine();
+            Esperar(() =>
+            {
+                try { new System.Net.Sockets.TcpClient("127.0.0.1", porta).Close(); return true; }
+                catch (System.Net.Sockets.SocketException) { return false; }
+            });
+            return servidor;
+        }
+
+        protected static string PastaNova()
+        {
+            string pasta = Path.Combine(Path.GetTempPath(), "controle-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(pasta);
+            return pasta;
+        }
+
         protected static void Sql(string sql)
         {
             new DbSql().ExecuteNonQuery(sql);
