@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Garlavel;
-using Garlavel.Editores;
 using Garlavel.Controls;
 
 namespace Garlavel
@@ -31,6 +30,7 @@ namespace Garlavel
 		public ConfigUsarEnvioDireto()
 		{
 			this.InitializeComponent();
+			this.botaoTestar.Caption = "Testar";
 		}
 
         #region Métodos

@@ -392,6 +392,20 @@ namespace Garlavel
         public MenuInfo()
         {
         }
+
+        /// <summary>
+        /// Keeps the command bars, gives them the icons, sets the "Standard" bar up and routes the
+        /// clicks of controls and status panes to Execute. The built-in menu bar stays hidden
+        /// (ConfigurarMenu), whatever mostrarMenu says.
+        /// </summary>
+        public MenuInfo(AxXtremeCommandBars.AxCommandBars axCommandBars, XtremeCommandBars.ImageManagerIcons icons, bool mostrarMenu, XtremeCommandBars.XTPBarPosition position, bool mostrarTextoAbaixo)
+        {
+            fAxCommandBars = axCommandBars;
+            fAxCommandBars.Icons = icons;
+            ConfigurarMenu(position, mostrarTextoAbaixo);
+            fAxCommandBars.Execute += fAxCommandBars_Execute;
+            fAxCommandBars.StatusBar.PaneClick += StatusBar_PaneClick;
+        }
         /// <summary>
         /// Status-bar panes report their own id, the one given to AdicionarPane. Forms handle
         /// toolbar buttons and status panes through the same event.

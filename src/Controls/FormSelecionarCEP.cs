@@ -15,6 +15,8 @@ namespace Garlavel.Controls
         public FormSelecionarCEP()
         {
             this.InitializeComponent();
+            this.botaoOk.Caption = "OK";
+            this.botaoCancelar.Caption = "Cancelar";
         }
 
         #region Propriedades Públicas

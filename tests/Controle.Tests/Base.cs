@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -21,6 +22,7 @@ namespace Controle.Tests
 
         protected Base()
         {
+            Environment.CurrentDirectory = Pasta;
             TableCupoms.Table.Rows.Clear();
             foreach (string arquivo in Directory.GetFiles(Path.Combine(Pasta, "DLLs")).Where(item => !item.EndsWith(".dll")))
                 File.Delete(arquivo);
@@ -137,6 +139,83 @@ namespace Controle.Tests
             string pasta = Path.Combine(Path.GetTempPath(), "controle-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(pasta);
             return pasta;
+        }
+
+        /// <summary>
+        /// The CEP catalogue (CEPs.mdb) made from the shipped script.
+        /// </summary>
+        protected static void Ceps()
+        {
+            File.Delete(Path.Combine(Pasta, "CEPs.mdb"));
+            Script(new DbSql("CEPs.mdb"), "CEPs.sql");
+        }
+
+        protected static T Controle<T>(Control pai, string nome) where T : Control
+        {
+            return (T)pai.Controls.Find(nome, true).Single();
+        }
+
+        /// <summary>
+        /// Raises a key press on the control as the keyboard would.
+        /// </summary>
+        protected static void Tecla(Control controle, Keys tecla)
+        {
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(controle, new object[] { new KeyEventArgs(tecla) });
+        }
+
+        /// <summary>
+        /// While it lives, answers the windows the program opens modally: each message box with the
+        /// button of Resposta (its text kept in Mensagens), each other form with the action given
+        /// for its type, once.
+        /// </summary>
+        protected sealed class Janelas : IDisposable
+        {
+            private readonly Timer fTimer = new Timer() { Interval = 50 };
+            private readonly HashSet<Form> fVistas = new HashSet<Form>();
+            private readonly Dictionary<Type, Action<Form>> fAcoes = new Dictionary<Type, Action<Form>>();
+            public readonly List<string> Mensagens = new List<string>();
+            public DialogResult Resposta = DialogResult.OK;
+
+            public Janelas()
+            {
+                fTimer.Tick += tick;
+                fTimer.Start();
+            }
+
+            public Janelas Quando<T>(Action<T> acao) where T : Form
+            {
+                fAcoes[typeof(T)] = form => acao((T)form);
+                return this;
+            }
+
+            private void tick(object sender, EventArgs e)
+            {
+                foreach (Form form in Application.OpenForms.Cast<Form>().Where(item => item.Visible && !fVistas.Contains(item)).ToArray())
+                {
+                    if (form.GetType().Name == "MessageBoxForm")
+                    {
+                        fVistas.Add(form);
+                        Mensagens.Add((string)campo(form, "msgbox_text"));
+                        Button[] botoes = ((Button[])campo(form, "buttons")).Where(botao => botao != null).ToArray();
+                        (botoes.FirstOrDefault(botao => botao.DialogResult == Resposta) ?? botoes.First()).PerformClick();
+                    }
+                    else if (fAcoes.ContainsKey(form.GetType()))
+                    {
+                        fVistas.Add(form);
+                        fAcoes[form.GetType()](form);
+                    }
+                }
+            }
+
+            private static object campo(Form form, string nome)
+            {
+                return form.GetType().GetField(nome, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+            }
+
+            public void Dispose()
+            {
+                fTimer.Dispose();
+            }
         }
 
         protected static void Sql(string sql)
