@@ -180,7 +180,7 @@ namespace Garlavel
             this.checkEmail.TabIndex = 0;
             this.checkEmail.Text = "Enviar e-mail para";
             this.checkEmail.UseVisualStyleBackColor = true;
-            this.checkEmail.CheckedChanged += new System.EventHandler(this.ControlEdit_TextChanged);
+            this.checkEmail.CheckedChanged += new System.EventHandler(this.check_CheckedChanged);
             // 
             // checkTela
             // 

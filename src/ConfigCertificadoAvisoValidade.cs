@@ -54,8 +54,8 @@ namespace Garlavel
 			comboUsuarios.SelectedItem = null;
 
 			checkDias60.Checked = Servidor.CertificadoAvisoValidade60;
-			checkDias30.Checked = Servidor.CertificadoAvisoValidade20;
-			checkDias20.Checked = Servidor.CertificadoAvisoValidade30;
+			checkDias30.Checked = Servidor.CertificadoAvisoValidade30;
+			checkDias20.Checked = Servidor.CertificadoAvisoValidade20;
 			checkDias10.Checked = Servidor.CertificadoAvisoValidade10;
 			checkDias5.Checked = Servidor.CertificadoAvisoValidade5;
 			
@@ -91,8 +91,8 @@ namespace Garlavel
 		protected override void OnGravar()
 		{
 			Servidor.CertificadoAvisoValidade60 = checkDias60.Checked;
-			Servidor.CertificadoAvisoValidade20 = checkDias30.Checked;
-			Servidor.CertificadoAvisoValidade30 = checkDias20.Checked;
+			Servidor.CertificadoAvisoValidade30 = checkDias30.Checked;
+			Servidor.CertificadoAvisoValidade20 = checkDias20.Checked;
 			Servidor.CertificadoAvisoValidade10 = checkDias10.Checked;
 			Servidor.CertificadoAvisoValidade5 = checkDias5.Checked;
 

@@ -48,7 +48,6 @@ namespace Garlavel
 		protected override void OnValidar()
 		{
 			Erros.Clear();
-			Erros.Add("Erro teste");
 		}
 
 		public override string Text
