@@ -13,7 +13,7 @@ namespace Garlavel
 
         public void Fill()
         {
-            Arquivos = Directory.GetFiles(Pasta, "*.xml").Length;
+            Arquivos = Directory.GetFiles(Pasta, "*.XML").Length;
         }
 
         public string GetAnoMes()

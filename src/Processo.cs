@@ -97,6 +97,15 @@ namespace Garlavel
 
         private void fTimer_Tick(object sender, EventArgs e)
         {
+            Processar();
+        }
+
+        /// <summary>
+        /// Uma passagem do processo, a que o timer faz a cada intervalo; não roda duas ao mesmo
+        /// tempo.
+        /// </summary>
+        public void Processar()
+        {
             if (fProcessando)
                 return;
             fProcessando = true;
