@@ -50,6 +50,12 @@ namespace Garlavel
             this.axCommandBars.Size = new System.Drawing.Size(24, 24);
             this.axCommandBars.TabIndex = 2;
             // 
+            // TimerClose
+            // 
+            this.TimerClose.Enabled = true;
+            this.TimerClose.Interval = 500;
+            this.TimerClose.Tick += new System.EventHandler(this.TimerClose_Tick);
+            // 
             // FormMain
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);

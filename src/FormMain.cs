@@ -47,7 +47,7 @@ namespace Garlavel
             #region Exibe splash
 
             if (Application.ProductVersion.Substring(0, 2) == "11")
-                FormAbertura11.ShowSplash("Carregando tela de monitoramento...");
+                FormAbertura.ShowSplash("Carregando tela de monitoramento...");
             else
                 FormAbertura.ShowSplash("Carregando tela de monitoramento...");
 
@@ -120,6 +120,8 @@ namespace Garlavel
 
             fMonitor.Iniciar();
 
+            FormAbertura.HideSplash();
+
             #endregion
         }
 
@@ -172,7 +174,7 @@ namespace Garlavel
                     TemaUtil.Show(fMonitor);
 
                     if (Application.ProductVersion.Substring(0, 2) == "11")
-                        FormAbertura11.ShowSplash("Iniciando processos...");
+                        FormAbertura.ShowSplash("Iniciando processos...");
                     else
                         FormAbertura.ShowSplash("Iniciando processos...");
 
@@ -559,7 +561,7 @@ namespace Garlavel
                     if (MessageBox.Show("Todos os processos serão parados antes do programa ser encerrado! \nTem certeza de que deseja continuar?", "Controle CF-e", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     {
                         fServidor.EncerrarAposParar = true;
-                        FormSplash.ShowSplash("Parando processos...");
+                        FormAbertura.ShowSplash("Parando processos...");
 
                         fServidor.TerminarServicoCFe();
 
@@ -588,12 +590,25 @@ namespace Garlavel
             base.OnClosing(e);
         }
 
+        /// <summary>
+        /// After "Yes" on closing, ends the program once the processes have stopped.
+        /// </summary>
+        private void TimerClose_Tick(object sender, EventArgs e)
+        {
+            if (fServidor != null && fServidor.EncerrarAposParar && fServidor.Status == Processamento.Parado)
+            {
+                TimerClose.Stop();
+                FormAbertura.HideSplash();
+                Close();
+            }
+        }
+
         private void FormMain_Load(object sender, EventArgs e)
         {
             Text = "Garlavel Controle CF-e";
 
             if (Application.ProductVersion.Substring(0, 2) == "11")
-                FormAbertura11.ShowSplash("Configurando tela principal...");
+                FormAbertura.ShowSplash("Configurando tela principal...");
             else
                 FormAbertura.ShowSplash("Configurando tela principal...");
 

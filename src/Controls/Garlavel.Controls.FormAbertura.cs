@@ -35,8 +35,14 @@ namespace Garlavel.Controls
         {
             InitializeComponent();
 
-            // Arredondando os cantos.
-            this.Region = System.Drawing.Region.FromHrgn(CreateRoundRectRgn(0, 0, Width, Height, 34, 34));
+            // Arredondando os cantos, onde há o GDI do Windows.
+            try
+            {
+                this.Region = System.Drawing.Region.FromHrgn(CreateRoundRectRgn(0, 0, Width, Height, 34, 34));
+            }
+            catch (DllNotFoundException)
+            {
+            }
         }
 
         /// <summary>

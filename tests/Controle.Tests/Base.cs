@@ -23,6 +23,7 @@ namespace Controle.Tests
         protected Base()
         {
             Environment.CurrentDirectory = Pasta;
+            TemaUtil.Configurar(null);
             TableCupoms.Table.Rows.Clear();
             foreach (string arquivo in Directory.GetFiles(Path.Combine(Pasta, "DLLs")).Where(item => !item.EndsWith(".dll")))
                 File.Delete(arquivo);
@@ -174,6 +175,7 @@ namespace Controle.Tests
             private readonly HashSet<Form> fVistas = new HashSet<Form>();
             private readonly Dictionary<Type, Action<Form>> fAcoes = new Dictionary<Type, Action<Form>>();
             public readonly List<string> Mensagens = new List<string>();
+            public readonly List<Type> Vistas = new List<Type>();
             public DialogResult Resposta = DialogResult.OK;
 
             public Janelas()
@@ -202,6 +204,7 @@ namespace Controle.Tests
                     else if (fAcoes.ContainsKey(form.GetType()))
                     {
                         fVistas.Add(form);
+                        Vistas.Add(form.GetType());
                         fAcoes[form.GetType()](form);
                     }
                 }
