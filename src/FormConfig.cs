@@ -250,8 +250,6 @@ namespace Garlavel
         {
             this.treeConfig = new TreeView();
             this.panelPagina = new Panel();
-            this.botaoOk = new AxXtremeSuiteControls.AxPushButton();
-            this.botaoCancelar = new AxXtremeSuiteControls.AxPushButton();
             this.imageList = new ImageList();
             this.SuspendLayout();
             // 
@@ -283,26 +281,10 @@ namespace Garlavel
             this.panelPagina.Name = "panelPagina";
             this.panelPagina.Size = new Size(500, 400);
             this.panelPagina.TabIndex = 1;
-            // 
-            // botaoOk
-            // 
+            this.botaoOk = botao("botaoOk", "OK", 582, 418, 99, this.botaoOk_ClickEvent);
             this.botaoOk.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.botaoOk.Caption = "OK";
-            this.botaoOk.Location = new Point(582, 418);
-            this.botaoOk.Name = "botaoOk";
-            this.botaoOk.Size = new Size(99, 23);
-            this.botaoOk.TabIndex = 2;
-            this.botaoOk.ClickEvent += new EventHandler(this.botaoOk_ClickEvent);
-            // 
-            // botaoCancelar
-            // 
+            this.botaoCancelar = botao("botaoCancelar", "Cancelar", 687, 418, 99, this.botaoCancelar_ClickEvent);
             this.botaoCancelar.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.botaoCancelar.Caption = "Cancelar";
-            this.botaoCancelar.Location = new Point(687, 418);
-            this.botaoCancelar.Name = "botaoCancelar";
-            this.botaoCancelar.Size = new Size(99, 23);
-            this.botaoCancelar.TabIndex = 3;
-            this.botaoCancelar.ClickEvent += new EventHandler(this.botaoCancelar_ClickEvent);
             // 
             // FormConfig
             // 

@@ -159,11 +159,6 @@ namespace Garlavel
 
         #region Designer
 
-        private static Label rotulo(string texto, int x, int y)
-        {
-            return new Label() { Location = new Point(x, y), Size = new Size(66, 20), Text = texto, TextAlign = ContentAlignment.MiddleRight };
-        }
-
         private void InitializeComponent()
         {
             this.listContabilista = new ListBox();
@@ -182,9 +177,6 @@ namespace Garlavel
             this.textCpf = new CPFEdit();
             this.textCnpj = new CNPJEdit();
             this.textCRC = new TextoEdit();
-            this.botaoNovo = new AxXtremeSuiteControls.AxPushButton();
-            this.botaoGravar = new AxXtremeSuiteControls.AxPushButton();
-            this.botaoExcluir = new AxXtremeSuiteControls.AxPushButton();
             this.SuspendLayout();
             // 
             // listContabilista
@@ -260,33 +252,9 @@ namespace Garlavel
             this.textCRC.Name = "textCRC";
             this.textCRC.Size = new Size(110, 20);
             this.textCRC.TabIndex = 8;
-            // 
-            // botaoNovo
-            // 
-            this.botaoNovo.Caption = "Novo";
-            this.botaoNovo.Location = new Point(336, 290);
-            this.botaoNovo.Name = "botaoNovo";
-            this.botaoNovo.Size = new Size(80, 23);
-            this.botaoNovo.TabIndex = 9;
-            this.botaoNovo.ClickEvent += new EventHandler(this.botaoNovo_ClickEvent);
-            // 
-            // botaoGravar
-            // 
-            this.botaoGravar.Caption = "Gravar";
-            this.botaoGravar.Location = new Point(421, 290);
-            this.botaoGravar.Name = "botaoGravar";
-            this.botaoGravar.Size = new Size(80, 23);
-            this.botaoGravar.TabIndex = 10;
-            this.botaoGravar.ClickEvent += new EventHandler(this.botaoGravar_ClickEvent);
-            // 
-            // botaoExcluir
-            // 
-            this.botaoExcluir.Caption = "Excluir";
-            this.botaoExcluir.Location = new Point(506, 290);
-            this.botaoExcluir.Name = "botaoExcluir";
-            this.botaoExcluir.Size = new Size(80, 23);
-            this.botaoExcluir.TabIndex = 11;
-            this.botaoExcluir.ClickEvent += new EventHandler(this.botaoExcluir_ClickEvent);
+            this.botaoNovo = botao("botaoNovo", "Novo", 336, 290, 80, this.botaoNovo_ClickEvent);
+            this.botaoGravar = botao("botaoGravar", "Gravar", 421, 290, 80, this.botaoGravar_ClickEvent);
+            this.botaoExcluir = botao("botaoExcluir", "Excluir", 506, 290, 80, this.botaoExcluir_ClickEvent);
             // 
             // FormContabilista
             // 

@@ -129,19 +129,12 @@ namespace Garlavel
 
         #region Designer
 
-        private static DataGridViewTextBoxColumn coluna(string propriedade, string titulo, int largura)
-        {
-            return new DataGridViewTextBoxColumn() { DataPropertyName = propriedade, HeaderText = titulo, Name = propriedade, Width = largura, ReadOnly = true };
-        }
-
         private void InitializeComponent()
         {
             this.periodo = new PeriodoEditor();
             this.progresso = new CopiaArquivosProgresso();
             this.gridRelatorio = new DataGridView();
             this.labelTotal = new Label();
-            this.botaoProcessar = new AxXtremeSuiteControls.AxPushButton();
-            this.botaoFechar = new AxXtremeSuiteControls.AxPushButton();
             ((System.ComponentModel.ISupportInitialize)(this.gridRelatorio)).BeginInit();
             this.SuspendLayout();
             // 
@@ -151,15 +144,7 @@ namespace Garlavel
             this.periodo.Name = "periodo";
             this.periodo.Size = new Size(505, 160);
             this.periodo.TabIndex = 0;
-            // 
-            // botaoProcessar
-            // 
-            this.botaoProcessar.Caption = "Copiar e conferir";
-            this.botaoProcessar.Location = new Point(520, 26);
-            this.botaoProcessar.Name = "botaoProcessar";
-            this.botaoProcessar.Size = new Size(130, 23);
-            this.botaoProcessar.TabIndex = 1;
-            this.botaoProcessar.ClickEvent += new EventHandler(this.botaoProcessar_ClickEvent);
+            this.botaoProcessar = botao("botaoProcessar", "Copiar e conferir", 520, 26, 130, this.botaoProcessar_ClickEvent);
             // 
             // progresso
             // 
@@ -191,16 +176,8 @@ namespace Garlavel
             this.labelTotal.Name = "labelTotal";
             this.labelTotal.Size = new Size(500, 23);
             this.labelTotal.TextAlign = ContentAlignment.MiddleLeft;
-            // 
-            // botaoFechar
-            // 
+            this.botaoFechar = botao("botaoFechar", "Fechar", 563, 428, 99, this.botaoFechar_ClickEvent);
             this.botaoFechar.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.botaoFechar.Caption = "Fechar";
-            this.botaoFechar.Location = new Point(563, 428);
-            this.botaoFechar.Name = "botaoFechar";
-            this.botaoFechar.Size = new Size(99, 23);
-            this.botaoFechar.TabIndex = 4;
-            this.botaoFechar.ClickEvent += new EventHandler(this.botaoFechar_ClickEvent);
             // 
             // FormManutencao
             // 

@@ -155,24 +155,12 @@ namespace Garlavel
 
         #region Designer
 
-        private static AxXtremeSuiteControls.AxPushButton botao(string nome, string texto, int x, EventHandler clique)
-        {
-            AxXtremeSuiteControls.AxPushButton botao = new AxXtremeSuiteControls.AxPushButton() { Name = nome, Caption = texto, Location = new Point(x, 6), Size = new Size(110, 23) };
-            botao.ClickEvent += clique;
-            return botao;
-        }
-
-        private static DataGridViewTextBoxColumn coluna(string propriedade, string titulo, int largura)
-        {
-            return new DataGridViewTextBoxColumn() { DataPropertyName = propriedade, HeaderText = titulo, Name = propriedade, Width = largura, ReadOnly = true };
-        }
-
         private void InitializeComponent()
         {
             this.panelTopo = new Panel();
-            this.botaoIniciar = botao("botaoIniciar", "Iniciar", 6, this.botaoIniciar_ClickEvent);
-            this.botaoParar = botao("botaoParar", "Parar", 122, this.botaoParar_ClickEvent);
-            this.botaoTransmitir = botao("botaoTransmitir", "Transmitir cupom", 238, this.botaoTransmitir_ClickEvent);
+            this.botaoIniciar = botao("botaoIniciar", "Iniciar", 6, 6, 110, this.botaoIniciar_ClickEvent);
+            this.botaoParar = botao("botaoParar", "Parar", 122, 6, 110, this.botaoParar_ClickEvent);
+            this.botaoTransmitir = botao("botaoTransmitir", "Transmitir cupom", 238, 6, 110, this.botaoTransmitir_ClickEvent);
             this.labelStatus = new Label();
             this.gridCupoms = new DataGridViewEdit();
             this.panelProcessos = new Panel();

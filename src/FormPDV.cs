@@ -128,17 +128,14 @@ namespace Garlavel
         private void InitializeComponent()
         {
             this.listPDV = new ListBox();
-            this.label1 = new Label();
-            this.label2 = new Label();
-            this.label3 = new Label();
-            this.label4 = new Label();
+            this.label1 = rotulo("Número", 214, 8);
+            this.label2 = rotulo("Nome", 214, 34);
+            this.label3 = rotulo("Caminho", 214, 60);
+            this.label4 = rotulo("Certificado", 214, 86);
             this.textNumero = new InteitoEdit();
             this.textNome = new TextoEdit();
             this.textCaminho = new TextoEdit();
             this.dataValidade = new DateTimePicker();
-            this.botaoNovo = new AxXtremeSuiteControls.AxPushButton();
-            this.botaoGravar = new AxXtremeSuiteControls.AxPushButton();
-            this.botaoExcluir = new AxXtremeSuiteControls.AxPushButton();
             this.SuspendLayout();
             // 
             // listPDV
@@ -152,14 +149,6 @@ namespace Garlavel
             this.listPDV.TabIndex = 0;
             this.listPDV.SelectedIndexChanged += new EventHandler(this.listPDV_SelectedIndexChanged);
             // 
-            // label1
-            // 
-            this.label1.Location = new Point(214, 8);
-            this.label1.Name = "label1";
-            this.label1.Size = new Size(70, 20);
-            this.label1.Text = "Número";
-            this.label1.TextAlign = ContentAlignment.MiddleRight;
-            // 
             // textNumero
             // 
             this.textNumero.Location = new Point(290, 8);
@@ -168,14 +157,6 @@ namespace Garlavel
             this.textNumero.Size = new Size(40, 20);
             this.textNumero.TabIndex = 1;
             this.textNumero.TextAlign = HorizontalAlignment.Right;
-            // 
-            // label2
-            // 
-            this.label2.Location = new Point(214, 34);
-            this.label2.Name = "label2";
-            this.label2.Size = new Size(70, 20);
-            this.label2.Text = "Nome";
-            this.label2.TextAlign = ContentAlignment.MiddleRight;
             // 
             // textNome
             // 
@@ -186,14 +167,6 @@ namespace Garlavel
             this.textNome.Size = new Size(250, 20);
             this.textNome.TabIndex = 2;
             // 
-            // label3
-            // 
-            this.label3.Location = new Point(214, 60);
-            this.label3.Name = "label3";
-            this.label3.Size = new Size(70, 20);
-            this.label3.Text = "Caminho";
-            this.label3.TextAlign = ContentAlignment.MiddleRight;
-            // 
             // textCaminho
             // 
             this.textCaminho.Location = new Point(290, 60);
@@ -202,14 +175,6 @@ namespace Garlavel
             this.textCaminho.Size = new Size(250, 20);
             this.textCaminho.TabIndex = 3;
             // 
-            // label4
-            // 
-            this.label4.Location = new Point(214, 86);
-            this.label4.Name = "label4";
-            this.label4.Size = new Size(70, 20);
-            this.label4.Text = "Certificado";
-            this.label4.TextAlign = ContentAlignment.MiddleRight;
-            // 
             // dataValidade
             // 
             this.dataValidade.Format = DateTimePickerFormat.Short;
@@ -217,33 +182,9 @@ namespace Garlavel
             this.dataValidade.Name = "dataValidade";
             this.dataValidade.Size = new Size(110, 20);
             this.dataValidade.TabIndex = 4;
-            // 
-            // botaoNovo
-            // 
-            this.botaoNovo.Caption = "Novo";
-            this.botaoNovo.Location = new Point(290, 120);
-            this.botaoNovo.Name = "botaoNovo";
-            this.botaoNovo.Size = new Size(80, 23);
-            this.botaoNovo.TabIndex = 5;
-            this.botaoNovo.ClickEvent += new EventHandler(this.botaoNovo_ClickEvent);
-            // 
-            // botaoGravar
-            // 
-            this.botaoGravar.Caption = "Gravar";
-            this.botaoGravar.Location = new Point(375, 120);
-            this.botaoGravar.Name = "botaoGravar";
-            this.botaoGravar.Size = new Size(80, 23);
-            this.botaoGravar.TabIndex = 6;
-            this.botaoGravar.ClickEvent += new EventHandler(this.botaoGravar_ClickEvent);
-            // 
-            // botaoExcluir
-            // 
-            this.botaoExcluir.Caption = "Excluir";
-            this.botaoExcluir.Location = new Point(460, 120);
-            this.botaoExcluir.Name = "botaoExcluir";
-            this.botaoExcluir.Size = new Size(80, 23);
-            this.botaoExcluir.TabIndex = 7;
-            this.botaoExcluir.ClickEvent += new EventHandler(this.botaoExcluir_ClickEvent);
+            this.botaoNovo = botao("botaoNovo", "Novo", 290, 120, 80, this.botaoNovo_ClickEvent);
+            this.botaoGravar = botao("botaoGravar", "Gravar", 375, 120, 80, this.botaoGravar_ClickEvent);
+            this.botaoExcluir = botao("botaoExcluir", "Excluir", 460, 120, 80, this.botaoExcluir_ClickEvent);
             // 
             // FormPDV
             // 

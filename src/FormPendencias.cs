@@ -55,16 +55,9 @@ namespace Garlavel
 
         #region Designer
 
-        private static DataGridViewTextBoxColumn coluna(string propriedade, string titulo, int largura)
-        {
-            return new DataGridViewTextBoxColumn() { DataPropertyName = propriedade, HeaderText = titulo, Name = propriedade, Width = largura, ReadOnly = true };
-        }
-
         private void InitializeComponent()
         {
             this.gridCupons = new DataGridViewEdit();
-            this.botaoReiniciar = new AxXtremeSuiteControls.AxPushButton();
-            this.botaoFechar = new AxXtremeSuiteControls.AxPushButton();
             ((System.ComponentModel.ISupportInitialize)(this.gridCupons)).BeginInit();
             this.SuspendLayout();
             // 
@@ -81,26 +74,10 @@ namespace Garlavel
             this.gridCupons.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
             this.gridCupons.Size = new Size(760, 300);
             this.gridCupons.TabIndex = 0;
-            // 
-            // botaoReiniciar
-            // 
+            this.botaoReiniciar = botao("botaoReiniciar", "Reiniciar transmissão", 534, 316, 130, this.botaoReiniciar_ClickEvent);
             this.botaoReiniciar.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.botaoReiniciar.Caption = "Reiniciar transmissão";
-            this.botaoReiniciar.Location = new Point(534, 316);
-            this.botaoReiniciar.Name = "botaoReiniciar";
-            this.botaoReiniciar.Size = new Size(130, 23);
-            this.botaoReiniciar.TabIndex = 1;
-            this.botaoReiniciar.ClickEvent += new EventHandler(this.botaoReiniciar_ClickEvent);
-            // 
-            // botaoFechar
-            // 
+            this.botaoFechar = botao("botaoFechar", "Fechar", 669, 316, 99, this.botaoFechar_ClickEvent);
             this.botaoFechar.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
-            this.botaoFechar.Caption = "Fechar";
-            this.botaoFechar.Location = new Point(669, 316);
-            this.botaoFechar.Name = "botaoFechar";
-            this.botaoFechar.Size = new Size(99, 23);
-            this.botaoFechar.TabIndex = 2;
-            this.botaoFechar.ClickEvent += new EventHandler(this.botaoFechar_ClickEvent);
             // 
             // FormPendencias
             // 

@@ -95,6 +95,20 @@ namespace Garlavel
             fTimer.Stop();
         }
 
+        /// <summary>
+        /// O fim de uma passagem: o erro vai ao log e vira aviso; sem erro, o sucesso vai ao log e
+        /// os avisos daquele tipo saem.
+        /// </summary>
+        protected void Concluir(Avisos aviso, string erro, string sucesso)
+        {
+            if (UsarLogs)
+                Servidor.GravaLog(erro ?? sucesso);
+            if (UsarAvisos && erro != null)
+                Servicos.OnAvisar(aviso, erro);
+            else if (UsarAvisos)
+                Servicos.OnLimpar(aviso);
+        }
+
         private void fTimer_Tick(object sender, EventArgs e)
         {
             Processar();

@@ -32,6 +32,7 @@ namespace Garlavel
         {
             string origem = this.Servidor.GetCaminhoServidorLocalXml();
             string destino = string.IsNullOrEmpty(this.Servidor.BackupCaminho) ? this.Servidor.GetCaminhoServidorLocal() : this.Servidor.BackupCaminho;
+            string erro = null;
             try
             {
                 if (!Directory.Exists(destino))
@@ -50,18 +51,9 @@ namespace Garlavel
             }
             catch (Exception ex)
             {
-                string mensagem = string.Format("Erro ao realizar o backup dos Xmls em {0}: {1}", destino, ex.Message);
-                if (this.UsarLogs)
-                    this.Servidor.GravaLog(mensagem);
-                if (this.UsarAvisos)
-                    this.Servicos.OnAvisar(Avisos.BackupFalharDisco, mensagem);
-                return;
+                erro = string.Format("Erro ao realizar o backup dos Xmls em {0}: {1}", destino, ex.Message);
             }
-
-            if (this.UsarLogs)
-                this.Servidor.GravaLog(string.Format("Backup dos Xmls realizado em {0}.", destino));
-            if (this.UsarAvisos)
-                this.Servicos.OnLimpar(Avisos.BackupFalharDisco);
+            this.Concluir(Avisos.BackupFalharDisco, erro, string.Format("Backup dos Xmls realizado em {0}.", destino));
         }
     }
 }

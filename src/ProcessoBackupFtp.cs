@@ -42,6 +42,7 @@ namespace Garlavel
             string caminho = this.Servidor.FtpBackupCaminho ?? string.Empty;
             string destino = host.TrimEnd('/') + "/" + caminho.Trim('/');
             fPastas.Clear();
+            string erro = null;
             try
             {
                 if (Directory.Exists(origem))
@@ -60,18 +61,9 @@ namespace Garlavel
             }
             catch (Exception ex)
             {
-                string mensagem = string.Format("Erro ao realizar o backup dos Xmls em {0}: {1}", destino, ex.Message);
-                if (this.UsarLogs)
-                    this.Servidor.GravaLog(mensagem);
-                if (this.UsarAvisos)
-                    this.Servicos.OnAvisar(Avisos.BackupFalharFtp, mensagem);
-                return;
+                erro = string.Format("Erro ao realizar o backup dos Xmls em {0}: {1}", destino, ex.Message);
             }
-
-            if (this.UsarLogs)
-                this.Servidor.GravaLog(string.Format("Backup dos Xmls realizado em {0}.", destino));
-            if (this.UsarAvisos)
-                this.Servicos.OnLimpar(Avisos.BackupFalharFtp);
+            this.Concluir(Avisos.BackupFalharFtp, erro, string.Format("Backup dos Xmls realizado em {0}.", destino));
         }
 
         private FtpWebRequest pedido(string url, string metodo)

@@ -26,6 +26,33 @@ namespace Garlavel.Controls
         {
         }
 
+        #region Designer
+
+        /// <summary>
+        /// Rótulo alinhado à direita, à esquerda do campo que descreve.
+        /// </summary>
+        protected static Label rotulo(string texto, int x, int y)
+        {
+            return new Label() { Location = new Point(x, y), Size = new Size(70, 20), Text = texto, TextAlign = ContentAlignment.MiddleRight };
+        }
+
+        protected static AxXtremeSuiteControls.AxPushButton botao(string nome, string texto, int x, int y, int largura, EventHandler clique)
+        {
+            AxXtremeSuiteControls.AxPushButton botao = new AxXtremeSuiteControls.AxPushButton() { Name = nome, Caption = texto, Location = new Point(x, y), Size = new Size(largura, 23) };
+            botao.ClickEvent += clique;
+            return botao;
+        }
+
+        /// <summary>
+        /// Coluna só de leitura de um grid ligado a dados.
+        /// </summary>
+        protected static DataGridViewTextBoxColumn coluna(string propriedade, string titulo, int largura)
+        {
+            return new DataGridViewTextBoxColumn() { DataPropertyName = propriedade, HeaderText = titulo, Name = propriedade, Width = largura, ReadOnly = true };
+        }
+
+        #endregion
+
         private void InitializeComponent()
         {
             this.SuspendLayout();
