@@ -100,8 +100,8 @@ namespace Controle.Tests
             xml(caixa1, 1, mes.AddMonths(-2), 4, "-CFe.XML");
             xml(caixa2, 2, mes, 5, "-CFe.XML");
             string b = Chave(1, 1002, mes.AddMonths(-1).ToString("yyMM"));
-            Nota(1, 1, mes.ToString("yyyy-MM-dd 10:00:00"), 1, a);
-            Nota(2, 1, mes.AddMonths(-1).ToString("yyyy-MM-dd 10:00:00"), 1, b);
+            Nota(1, 1, mes.ToString("yyyy-MM-dd' 10:00:00'"), 1, a);
+            Nota(2, 1, mes.AddMonths(-1).ToString("yyyy-MM-dd' 10:00:00'"), 1, b);
             Licenca(2);
             new Tabela_CFe_PDV() { Numero = 1, Nome = "CAIXA 1", Caminho = caixa1 }.Gravar(new DbSql());
             new Tabela_CFe_PDV() { Numero = 2, Nome = "CAIXA 2", Caminho = caixa2 }.Gravar(new DbSql());
