@@ -2412,8 +2412,9 @@ ORDER BY Tabela_Nota1.Dia DESC";
 
         private System.Diagnostics.Process GetProcessGarlavelCFe()
         {
-            // Matches on the process name, compared without case.
-            System.Diagnostics.Process res = System.Diagnostics.Process.GetProcesses().FirstOrDefault(f => { return f.ProcessName.ToLower() == Servidor.GARLAVEL_CFE_DLL.ToLower(); });
+            // Matches on the process name, compared without case. A process that ends while the
+            // list is read is passed over.
+            System.Diagnostics.Process res = System.Diagnostics.Process.GetProcessesByName(Servidor.GARLAVEL_CFE_DLL).FirstOrDefault();
             return res;
         }
 
