@@ -2153,9 +2153,15 @@ namespace Garlavel
             using (DbSql sql = new DbSql())
             {
                 // Alerts of receipts no longer in the contingency list are dropped, and their
-                // Tabela_CFe_Nota rows deleted, before saving. The remaining alerts are saved one
-                // by one, and each takes the ID the table gave it.
+                // Tabela_CFe_Nota rows deleted, before saving. Saved alerts no longer in the list
+                // (cleared) leave the table. The remaining alerts are saved one by one, and each
+                // takes the ID the table gave it.
                 deletaNaoVinculados(this.Cupoms.AsEnumerable().Select(item => Convert.ToInt32(item["Link"])).ToArray());
+                foreach (Tabela_CFe_Alerta salvo in DbTabelaDef.CarregarTodos<Tabela_CFe_Alerta>(sql, ""))
+                {
+                    if (!this.Alertas.Any(item => item.ID == salvo.ID))
+                        sql.Excluir("Tabela_CFe_Alerta", "ID", salvo.ID);
+                }
                 Tabela_CFe_Alerta tabela;
                 foreach (Alerta item in Alertas)
                 {

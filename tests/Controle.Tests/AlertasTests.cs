@@ -27,19 +27,22 @@ namespace Controle.Tests
         }
 
         [Fact]
-        public void Tela_OsAlertasGravadosVoltamNoCarregar()
+        public void Tela_OsAlertasGravadosVoltamNoCarregarEOsLimposNao()
         {
             fServidor.TransmissaoAvisoErro = fServidor.TransmissaoAvisoErroTela = true;
             fServidor.SincronizarAvisoFalhar = fServidor.SincronizarAvisoFalharTela = true;
+            fServidor.CertificadoAvisoValidade = fServidor.CertificadoAvisoValidadeTela = true;
             Servicos.OnAvisar(Avisos.TransmissaoErro, "Rejeição do cupom", 1);
             Servicos.OnAvisar(Avisos.SincronizarFalhar, "PDV fora do ar");
-            Servicos.OnAvisar(Avisos.SincronizarFalhar, "PDV ainda fora do ar");
+            Servicos.OnAvisar(Avisos.CertificadoValidade10, "Faltam 9 dias");
+            Servicos.OnAvisar(Avisos.CertificadoValidade10, "Faltam 8 dias");
 
             fServidor.GravarAlertas();
+            Servicos.OnLimpar(Avisos.SincronizarFalhar);
             Servidor outro = new Servidor();
             outro.Carregar();
 
-            Assert.Equal(new[] { "1 TransmissaoErro Rejeição do cupom", "0 SincronizarFalhar PDV ainda fora do ar" },
+            Assert.Equal(new[] { "1 TransmissaoErro Rejeição do cupom", "0 CertificadoValidade10 Faltam 8 dias" },
                 outro.Alertas.Select(alerta => alerta.Link + " " + alerta.Aviso + " " + alerta.Mensagem).ToArray());
         }
 
