@@ -99,7 +99,7 @@ namespace AxXtremeCommandBars
         /// </summary>
         public CommandBarControl CreateCommandBarControl(string classe)
         {
-            return new CommandBarControl(this) { Classe = classe, Tipo = XTPControlType.xtpControlLabel };
+            return new CommandBarControl(this) { Tipo = XTPControlType.xtpControlLabel };
         }
 
         /// <summary>

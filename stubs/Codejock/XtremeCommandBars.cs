@@ -225,7 +225,6 @@ namespace XtremeCommandBars
         internal readonly AxCommandBars Dono;
         internal ToolStripItem Item;
         internal XTPControlType Tipo;
-        internal string Classe;
         private string fCaption;
         private string fTooltipText;
         private bool fBeginGroup;
