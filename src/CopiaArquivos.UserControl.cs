@@ -137,7 +137,7 @@ namespace Garlavel
         private void addLog(string text)
         {
             // Inserts at index 0 so the newest entry is always at the top.
-            listLogs.Items.Insert(0, string.Format("{0:hh:mm:ss} {1}", DateTime.Now, text));
+            listLogs.Items.Insert(0, string.Format("{0:HH:mm:ss} {1}", DateTime.Now, text));
         }
 
 

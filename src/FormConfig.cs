@@ -218,12 +218,18 @@ namespace Garlavel
         }
 
         /// <summary>
-        /// Fechar sem OK desfaz o que as páginas já tenham posto no Servidor.
+        /// Fechar sem OK desfaz o que as páginas já tenham posto no Servidor; os alertas, que o
+        /// Carregar relê da base, ficam como estavam.
         /// </summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             if (DialogResult != DialogResult.OK)
+            {
+                List<Alerta> alertas = fServidor.Alertas.ToList();
                 fServidor.Carregar(false);
+                fServidor.Alertas.Clear();
+                fServidor.Alertas.AddRange(alertas);
+            }
             base.OnFormClosed(e);
         }
 

@@ -98,6 +98,9 @@ namespace Garlavel
 
         private void botaoNovo_ClickEvent(object sender, EventArgs e)
         {
+            // Numa lista ligada a um DataSource, a primeira limpeza volta ao primeiro item; a segunda
+            // a deixa sem nenhum, e um clique em qualquer item volta a carregá-lo.
+            listContabilista.ClearSelected();
             listContabilista.ClearSelected();
             editar(new Tabela_Sped_Contabilista());
             textNome.Focus();

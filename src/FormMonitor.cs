@@ -105,6 +105,8 @@ namespace Garlavel
             labelStatus.Text = status == Processamento.Iniciado ? "Processos iniciados." : status == Processamento.Parando ? "Parando os processos..." : "Processos parados.";
             botaoIniciar.Enabled = status == Processamento.Parado;
             botaoParar.Enabled = status == Processamento.Iniciado;
+            // A transmissão à mão é para os processos parados, como o Iniciar.
+            botaoTransmitir.Enabled = status == Processamento.Parado;
         }
 
         private void atualizarAlertas()

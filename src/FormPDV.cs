@@ -82,6 +82,9 @@ namespace Garlavel
 
         private void botaoNovo_ClickEvent(object sender, EventArgs e)
         {
+            // Numa lista ligada a um DataSource, a primeira limpeza volta ao primeiro item; a segunda
+            // a deixa sem nenhum, e um clique em qualquer item volta a carregá-lo.
+            listPDV.ClearSelected();
             listPDV.ClearSelected();
             editar(fServidor.Novo());
             textNumero.Focus();

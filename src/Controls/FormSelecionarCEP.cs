@@ -179,7 +179,6 @@ namespace Garlavel.Controls
                 var table = (DataView)comboCidade.DataSource;
                 table.Table.Dispose();
             }
-            comboCidade.DataSource = null;
             using (var db = new DbSql("CEPs.mdb"))
             {
                 // A null state is treated as empty, and quotes are doubled for the Access literal.
@@ -338,7 +337,8 @@ ORDER BY Tabela_Ruas.Nome";
                 if (this.gridResultados.Rows[linha].Cells[0].Value.ToString().Contains(this.textLogradouro.Text))
                 {
                     adaptado = true;
-                    this.gridResultados.Rows[linha].Selected = true;
+                    // The current row is the one OK returns; making it current also selects it.
+                    this.gridResultados.CurrentCell = this.gridResultados.Rows[linha].Cells[0];
                     // A match within the first rows is already visible, so there is no scroll. A
                     // match at row 10 becomes the top visible row.
                     if ((linha - 3) <= 0)

@@ -24,6 +24,7 @@ namespace Controle.Tests
         {
             Environment.CurrentDirectory = Pasta;
             TemaUtil.Configurar(null);
+            TemaUtil.SetTema(typeof(TemaOffice2003));
             TableCupoms.Table.Rows.Clear();
             foreach (string arquivo in Directory.GetFiles(Path.Combine(Pasta, "DLLs")).Where(item => !item.EndsWith(".dll")))
                 File.Delete(arquivo);

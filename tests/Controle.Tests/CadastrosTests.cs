@@ -47,6 +47,11 @@ namespace Controle.Tests
                 Assert.Equal(new[] { "CAIXA 1", "CAIXA 2 [SEM LICENÇA] " }, lista.Items.Cast<PDV>().Select(pdv => pdv.Descricao).ToArray());
 
                 lista.SelectedIndex = 1;
+                Clicar(form, "botaoNovo");
+                lista.SelectedIndex = 0;
+                Assert.Equal("CAIXA 1", Controle<TextBox>(form, "textNome").Text);
+
+                lista.SelectedIndex = 1;
                 Clicar(form, "botaoExcluir");
                 Assert.Equal(new[] { "CAIXA 1" }, DbTabelaDef.CarregarTodos<Tabela_CFe_PDV>(new DbSql(), "").Select(pdv => pdv.Nome).ToArray());
                 Assert.Equal(new[] { "CAIXA 1" }, lista.Items.Cast<PDV>().Select(pdv => pdv.Descricao).ToArray());
@@ -75,9 +80,15 @@ namespace Controle.Tests
 
                 Controle<CPFEdit>(form, "textCpf").Text = "52998224725";
                 Clicar(form, "botaoGravar");
+                Clicar(form, "botaoNovo");
+                Controle<TextBox>(form, "textNome").Text = "ZETA CONTABIL";
+                Clicar(form, "botaoGravar");
+                Clicar(form, "botaoNovo");
+                Controle<ListBox>(form, "listContabilista").SelectedIndex = 0;
+                Assert.Equal("ESCRITORIO CONTABIL", Controle<TextBox>(form, "textNome").Text);
             }
 
-            Tabela_Sped_Contabilista contabilista = DbTabelaDef.CarregarTodos<Tabela_Sped_Contabilista>(new DbSql(), "").Single();
+            Tabela_Sped_Contabilista contabilista = DbTabelaDef.CarregarTodos<Tabela_Sped_Contabilista>(new DbSql(), "Nome").First();
             Assert.Equal(new[] { "ESCRITORIO CONTABIL", "AVENIDA BORGES DE MEDEIROS", "100", "CENTRO HISTORICO", "PORTO ALEGRE", "RS", "90020-004", "529.982.247-25" },
                 new[] { contabilista.Nome, contabilista.Endereco_Logradouro, contabilista.Endereco_Numero, contabilista.Bairro, contabilista.Cidade, contabilista.Uf, contabilista.Cep, contabilista.Cpf });
         }

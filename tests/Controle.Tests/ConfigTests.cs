@@ -102,6 +102,8 @@ namespace Controle.Tests
         {
             string antes = Config();
             int intervalo = fServidor.SincronizarIntervaloXMinutos;
+            Alerta alerta = new Alerta() { Aviso = Avisos.TransmissaoErro, Mensagem = "Rejeição do cupom", Link = 1, Data = DateTime.Now };
+            fServidor.Alertas.Add(alerta);
             using (FormConfig form = new FormConfig(fServidor))
             {
                 form.Show();
@@ -113,6 +115,7 @@ namespace Controle.Tests
 
             Assert.Equal(antes, Config());
             Assert.Equal(new object[] { intervalo, false, null }, new object[] { fServidor.SincronizarIntervaloXMinutos, fServidor.BackupControlar, fServidor.BackupCaminho });
+            Assert.Same(alerta, fServidor.Alertas.Single());
         }
     }
 }

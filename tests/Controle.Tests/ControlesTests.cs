@@ -67,6 +67,24 @@ namespace Controle.Tests
 
                 Tecla(cep, Keys.F4);
                 Assert.Equal(new[] { "BORGES DE MEDEIROS", "90020-004" }, new[] { endereco.GetValor(EnderecoEdit.Campos.Endereco), endereco.GetValor(EnderecoEdit.Campos.CEP) });
+
+                janelas.Quando<FormSelecionarCEP>(selecao =>
+                {
+                    Controle<TextBox>(selecao, "textLogradouro").Text = "PROTASIO";
+                    Controle<Button>(selecao, "botaoOk").PerformClick();
+                });
+                Tecla(cep, Keys.F4);
+                Assert.Equal("PROTASIO ALVES", endereco.GetValor(EnderecoEdit.Campos.Endereco));
+
+                janelas.Quando<FormSelecionarCEP>(selecao =>
+                {
+                    Controle<ComboBox>(selecao, "comboUF").SelectedItem = "SC";
+                    Controle<Button>(selecao, "botaoPesquisar").PerformClick();
+                    Controle<Button>(selecao, "botaoOk").PerformClick();
+                });
+                Tecla(cep, Keys.F4);
+                Assert.Equal(new[] { "FELIPE SCHMIDT", "CENTRO", "FLORIANOPOLIS", "SC", "88010-400" },
+                    new[] { EnderecoEdit.Campos.Endereco, EnderecoEdit.Campos.Bairro, EnderecoEdit.Campos.Cidade, EnderecoEdit.Campos.UF, EnderecoEdit.Campos.CEP }.Select(endereco.GetValor));
             }
         }
 

@@ -44,6 +44,7 @@ namespace Controle.Tests
                 form.Show();
                 Assert.True(Esperar(() => form.MdiChildren.OfType<FormMonitor>().Any() && !Item(form, "&Manutenção").Enabled));
                 FormMonitor monitor = form.MdiChildren.OfType<FormMonitor>().Single();
+                Assert.False(Controle<Button>(monitor, "botaoTransmitir").Enabled);
                 Assert.Equal(new[] { typeof(FormPendencias) }, janelas.Vistas.ToArray());
                 Assert.Equal(new[] { 2, 3 }, Cupons(monitor));
                 Assert.Equal(1, new DbSql().ExecuteScalarInt("SELECT StatusNFe FROM Tabela_Nota1 WHERE Link = 1", null));
@@ -61,6 +62,7 @@ namespace Controle.Tests
                 XmlNoServidor(Chave(1, 3), 1);
                 DataGridView grid = Controle<DataGridView>(monitor, "gridCupoms");
                 grid.CurrentCell = grid.Rows.Cast<DataGridViewRow>().Single(row => Convert.ToInt32(((DataRowView)row.DataBoundItem)["Link"]) == 3).Cells[0];
+                Assert.True(Controle<Button>(monitor, "botaoTransmitir").Enabled);
                 Controle<Button>(monitor, "botaoTransmitir").PerformClick();
                 Assert.True(Esperar(() => Cupons(monitor).SequenceEqual(new[] { 2 })));
 
