@@ -59,11 +59,6 @@ namespace Garlavel
 			if (string.IsNullOrEmpty(texto)) {
 				return texto;
 			}
-			//coloco em caixa alta ao criptografar, pra evitar problema na diferença de maiusculo minusculo
-			//(o texto criptografado tem minúsculas, que o descriptografar precisa como estão)
-			if (criptografar)
-				texto = texto.ToUpper();
-
 			//converto o texto em um array de caracteres
 			char[] carr = texto.ToCharArray();
 

@@ -96,8 +96,8 @@ namespace Garlavel
         }
 
         /// <summary>
-        /// O fim de uma passagem: o erro vai ao log e vira aviso; sem erro, o sucesso vai ao log e
-        /// os avisos daquele tipo saem.
+        /// O fim de uma passagem: o erro vai ao log e vira aviso; sem erro, o sucesso vai ao log,
+        /// a contagem de falhas recomeça e os avisos daquele tipo saem.
         /// </summary>
         protected void Concluir(Avisos aviso, string erro, string sucesso)
         {
@@ -106,7 +106,10 @@ namespace Garlavel
             if (UsarAvisos && erro != null)
                 Servicos.OnAvisar(aviso, erro);
             else if (UsarAvisos)
+            {
+                Servicos.OnSetTentativa(aviso, 0, 0);
                 Servicos.OnLimpar(aviso);
+            }
         }
 
         private void fTimer_Tick(object sender, EventArgs e)

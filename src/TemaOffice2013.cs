@@ -10,7 +10,7 @@ namespace Garlavel {
 
 		public TemaOffice2013() {
 			fID = 2899;
-			fArquivoDll = @"Dlls\Office2013.dll";
+			fArquivoDll = System.IO.Path.Combine("DLLs", "Office2013.dll");
 			fArquivoIni = @"Office2013White.ini";
 			fNome = "Branco 2013";
 

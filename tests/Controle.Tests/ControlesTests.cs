@@ -99,9 +99,9 @@ namespace Controle.Tests
                 form.Controls.Add(barras);
                 form.Show();
 
-                Assert.True(TemaUtil.SetTema(typeof(TemaOffice2013), barras));
+                Assert.True(TemaUtil.SetTema(typeof(TemaOffice2010Blak), barras));
                 Assert.IsType<TemaOffice2003>(TemaUtil.Atual);
-                Assert.Contains("Branco 2013", janelas.Mensagens.Single());
+                Assert.Contains("Preto 2010", janelas.Mensagens.Single());
 
                 dialogo.Controls.Add(new GroupBox());
                 TemaUtil.ShowDialog(dialogo, form);

@@ -46,6 +46,7 @@ namespace Controle.Tests
                 FormMonitor monitor = form.MdiChildren.OfType<FormMonitor>().Single();
                 Assert.False(Controle<Button>(monitor, "botaoTransmitir").Enabled);
                 Assert.Equal(new[] { typeof(FormPendencias) }, janelas.Vistas.ToArray());
+                Assert.Empty(janelas.Mensagens);
                 Assert.Equal(new[] { 2, 3 }, Cupons(monitor));
                 Assert.Equal(1, new DbSql().ExecuteScalarInt("SELECT StatusNFe FROM Tabela_Nota1 WHERE Link = 1", null));
 

@@ -94,6 +94,11 @@ namespace Controle.Tests
             Rodar(processo);
             Assert.Empty(fServidor.Alertas);
             Assert.Equal(1, Tentativas(Avisos.BackupFalharDisco));
+            fServidor.BackupCaminho = backup;
+            Rodar(processo);
+            fServidor.BackupCaminho = Path.Combine(backup, "nao-existe");
+            Rodar(processo);
+            Assert.Empty(fServidor.Alertas);
             Rodar(processo);
             Assert.Equal(Avisos.BackupFalharDisco, fServidor.Alertas.Single().Aviso);
             Assert.Equal(0, Tentativas(Avisos.BackupFalharDisco));
@@ -114,6 +119,8 @@ namespace Controle.Tests
                 fServidor.FtpModoPassivo = true;
                 fServidor.FtpBackupAvisoFalhar = fServidor.FtpBackupAvisoFalharTela = true;
                 fServidor.FtpBackupAvisoFalharTentativas = 1;
+                fServidor.Gravar();
+                fServidor.Carregar();
                 string xml = Xml(fServidor.GetCaminhoServidorLocalXml(), 1, DateTime.Today, 1);
                 ProcessoBackupFtp processo = Processo<ProcessoBackupFtp>(fServidor);
 
