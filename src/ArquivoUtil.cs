@@ -140,7 +140,7 @@ namespace Garlavel
 		/// </summary>
 		public static bool CriarDiretorio(string caminho)
 		{
-			bool ret = true;
+			bool ret = false;
 			try {
 				DirectoryInfo df = System.IO.Directory.CreateDirectory(caminho);
 				ret = df.Exists;

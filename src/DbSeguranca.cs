@@ -226,7 +226,7 @@ namespace Garlavel
                                     break;
                                 }
                             }
-                            continue;
+                            break;
                         }
                         else if (SenhaUsuario.EndsWith("-"))
                         {
@@ -272,7 +272,7 @@ namespace Garlavel
             else
             {
                 int chave = 0; // 0 - Primeira chave, 1 - Segunda Chave, 2 - Sair do while.
-                using (var dbSql = new DbSql())
+                using (var dbSql = new DbSql(Config))
                 {
                     while (chave < 2)
                     {

@@ -33,7 +33,7 @@ namespace Garlavel
             {
                 foreach (string email in emailsList)
                 {
-                    if (ValidaEmail(email))
+                    if (ValidaEmail(email.Trim()))
                         retorno++;
                     else
                     {
@@ -100,7 +100,8 @@ namespace Garlavel
             int[] numeros = new int[11];
 
             for (int i = 0; i < 11; i++)
-                numeros[i] = int.Parse(valor[i].ToString());
+                if (!int.TryParse(valor[i].ToString(), out numeros[i]))
+                    return false;
 
             int soma = 0;
             for (int i = 0; i < 9; i++)
@@ -218,8 +219,8 @@ namespace Garlavel
         {
             if (texto == null)
                 texto = string.Empty;
-            texto = ExpressaoFoneticaAcentos(texto); // primeiro a regra de acentos de vogais
-            texto = StringUtil.SemAcentos(texto).Trim();  // sem acento
+            texto = ExpressaoFoneticaAcentos(texto); // primeiro a regra de acentos de vogais, que já tira os acentos
+            texto = texto.Trim();
             texto = texto.Replace("g", "j");
             texto = texto.Replace("j", "[gj]");
             texto = texto.Replace("n", "[nñm]");
@@ -261,7 +262,7 @@ namespace Garlavel
             if (texto == null)
                 texto = string.Empty;
             texto = texto.ToLower();
-            if (texto.Length >= 2)
+            if (texto.Length >= 1)
                 texto = texto.Substring(0, 1).ToUpper() + texto.Substring(1, texto.Length - 1);
             return texto;
         }

@@ -90,6 +90,7 @@ namespace Garlavel.Utils
                                     break;
                                 }
                             }
+                            break;
                         }
                         else
                         {
