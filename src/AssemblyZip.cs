@@ -64,6 +64,8 @@ namespace Garlavel
             var resourses = assembly.GetManifestResourceNames();
             foreach (var nome in resourses)
             {
+                if (!nome.EndsWith(".resources"))
+                    continue;
                 using (var stream = assembly.GetManifestResourceStream(nome))
                 {
                     using (var reader = new ResourceReader(stream))
@@ -87,9 +89,7 @@ namespace Garlavel
                                     var temp = new byte[final - pos];
                                     Array.Copy(buf, 10, temp, 0, final - pos);
                                     var assemblyName = Encoding.Default.GetString(temp);
-                                    // This compares the resource name, not the assembly name,
-                                    // against stored entries.
-                                    if (!Assembles.Exists(item => item.Nome == nome))
+                                    if (!Assembles.Exists(item => item.Nome == assemblyName))
                                     {
                                         Assembles.Add(new AssemblyZipInfo(assemblyName, ref buf));
                                     }

@@ -125,6 +125,7 @@ namespace Garlavel
             // Clears the log and the bar before a new run. Value is set to 0 before Maximum, so
             // the value stays in range whatever the previous run left.
             listLogs.Items.Clear();
+            caminhoAtual = null;
             progressBar.Minimum = 0;
             progressBar.Value = 0;
             progressBar.Maximum = 100;

@@ -79,6 +79,11 @@ namespace Garlavel
             // Creates the monitor without starting it. It is started at the end of OnShown, after
             // the service checks.
             mostrarMonitor(false);
+            if (fMonitor == null)
+            {
+                FormAbertura.HideSplash();
+                return;
+            }
 
             // The designer opens the form minimized. It is restored only after the monitor exists,
             // and before WindowState is read for FormServico.
@@ -583,8 +588,9 @@ namespace Garlavel
                     fServidor.GravarAlertas();
                 }
 
-                // The service is terminated on every path, including the cancelled ones above.
-                fServidor.TerminarServicoCFe();
+                // The service is terminated only when the form does close.
+                if (!e.Cancel)
+                    fServidor.TerminarServicoCFe();
             }
 
             base.OnClosing(e);

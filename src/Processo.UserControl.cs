@@ -16,10 +16,10 @@ namespace Garlavel
     {
         private Processo fProcesso;
         /// <summary>
-        /// Keyed by the process's GetHashCode(), so repeated GetInstance calls for the same process
-        /// return the same control.
+        /// Keyed by the process itself, so repeated GetInstance calls for the same process return the
+        /// same control.
         /// </summary>
-        static private Dictionary<int, ProcessoControl> fInstancias = new Dictionary<int, ProcessoControl>();
+        static private Dictionary<Processo, ProcessoControl> fInstancias = new Dictionary<Processo, ProcessoControl>();
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label labelNome;
@@ -32,20 +32,20 @@ namespace Garlavel
         }
 
         /// <summary>
-        /// Creates and caches the control on first request and returns the cached one on every
-        /// later call.
+        /// Creates and caches the control on first request, or when the cached one was disposed, and
+        /// returns the cached one on every later call.
         /// </summary>
         public static ProcessoControl GetInstance(Processo processo)
         {
             ProcessoControl processoControl = null;
 
-            if (!fInstancias.ContainsKey(processo.GetHashCode()))
+            if (!fInstancias.ContainsKey(processo) || fInstancias[processo].IsDisposed)
             {
                 processoControl = new ProcessoControl(processo);
-                fInstancias.Add(processo.GetHashCode(), processoControl);
+                fInstancias[processo] = processoControl;
             }
 
-            processoControl = fInstancias[processo.GetHashCode()];
+            processoControl = fInstancias[processo];
 
             return processoControl;
         }
@@ -83,7 +83,7 @@ namespace Garlavel
                 Height = labelNome.Height + labelComentario.Height;
             }
 
-            // On disposal the copy handlers are detached, so the process no longer invokes a
+            // On disposal the handlers are detached, so the process no longer invokes a
             // disposed control.
             Disposed+=ProcessoControl_Disposed;
             Application.DoEvents();
@@ -120,6 +120,13 @@ namespace Garlavel
                 copia.DiretoriosListaInicio -= copia_DiretoriosListaInicio;
                 copia.ArquivosCopiaInicio -= copia_ArquivosCopiaInicio;
                 copia.ArquivoCopiou -= copia_ArquivoCopiou;
+            }
+            else if (fProcesso is ProcessoTransmitir)
+            {
+                ProcessoTransmitir transmitir = fProcesso as ProcessoTransmitir;
+                transmitir.TransmissaoIniciou -= copia_Iniciou;
+                transmitir.TransmissaoVerificou -= copia_Verificou;
+                transmitir.TransmissaoTerminou -= copia_Terminou;
             }
         }
 

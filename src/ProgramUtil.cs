@@ -112,7 +112,7 @@ namespace Garlavel
             {
                 string path = null;
                 if (System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) != null
-                        && System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory).ToUpper() == "Dlls".ToUpper())
+                        && System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory)).ToUpper() == "Dlls".ToUpper())
                     path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
                 else
                 {
@@ -170,7 +170,7 @@ namespace Garlavel
         {
             System.Diagnostics.ProcessStartInfo processStartInfo = new System.Diagnostics.ProcessStartInfo();
             processStartInfo.FileName = System.IO.Path.Combine(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory(), "caspol.exe").Replace("\\\\caspol.exe", "\\caspol.exe");
-            processStartInfo.Arguments = "-polchgprompt off -m -cg LocalIntranet_Zone FullTrust";
+            processStartInfo.Arguments = string.Format("-polchgprompt off -m -ag LocalIntranet_Zone -url \"file://{0}\\*\" FullTrust", CurrentLocation);
             processStartInfo.UseShellExecute = true;
             processStartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Minimized;
             System.Diagnostics.Process setDLLPermissions = System.Diagnostics.Process.Start(processStartInfo);
@@ -197,7 +197,7 @@ namespace Garlavel
                 if (!fVerificar)
                 {
                     string app = AppDomain.CurrentDomain.BaseDirectory;
-                    if (System.IO.Path.GetFileName(app).ToUpper() != "DLLS")
+                    if (System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(app)).ToUpper() != "DLLS")
                         app = System.IO.Path.Combine(app, "Dlls");
                     app = System.IO.Path.Combine(app, "Debugar.dll");
                     if (System.IO.File.Exists(app)) fDebugar = true;
@@ -232,7 +232,7 @@ namespace Garlavel
                 // formar o caminho da pasta log
                 pasta = System.IO.Path.Combine(pasta, "LOGs");
 
-                System.Windows.Forms.MessageBox.Show(pasta);
+                if (Debugar) System.Windows.Forms.MessageBox.Show(pasta);
                 // garantir a existencia da pasta
                 if (!System.IO.Directory.Exists(pasta)) System.IO.Directory.CreateDirectory(pasta);
                 // nome do arquivo de log do programa

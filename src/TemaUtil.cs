@@ -278,8 +278,7 @@ namespace Garlavel {
 
 			if (commandBars != null) {
 				// The frame is turned off before the theme and metrics are refreshed, then turned
-				// back on only for non-internal themes. This uses the requested theme's flag, not
-				// the one of the theme finally applied.
+				// back on only when the theme finally applied is not internal.
 				commandBars.EnableOffice2007Frame(false);
 
 				commandBars.VisualTheme = fAtual.VisualTheme;
@@ -293,7 +292,7 @@ namespace Garlavel {
 				}
 
 				commandBars.AllowFrameTransparency(false);
-				commandBars.EnableOffice2007Frame(!tema.Interno);
+				commandBars.EnableOffice2007Frame(!fAtual.Interno);
 
 			} else if (fCommandBars != null) {
 				fCommandBars.VisualTheme = fAtual.VisualTheme;
@@ -334,7 +333,7 @@ namespace Garlavel {
 			} catch (Exception er) {
 				MessageBox.Show(er.ToString());
 			}
-			return DialogResult.OK;
+			return DialogResult.Cancel;
 
 		}
 
@@ -416,16 +415,16 @@ namespace Garlavel {
 		}
 
 		/// <summary>
-		/// Restyles one control from the current theme. fAtual must already be set, or the theme
-		/// reads throw. Only the first matching branch runs, so order matters for controls that fit
+		/// Restyles one control from the current theme, the default one when none was set yet. Only
+		/// the first matching branch runs, so order matters for controls that fit
 		/// several types.
 		/// </summary>
 		public static void UpdateControlLayout(Control control) {
 			if (control is AxTabControl) {
 				AxTabControl tabControl = control as AxTabControl;
 
-				tabControl.Appearance = fAtual.TabAppearance;
-				tabControl.Color = fAtual.TabColor;
+				tabControl.Appearance = Atual.TabAppearance;
+				tabControl.Color = Atual.TabColor;
 				tabControl.PaintManager.DisableLunaColors = true;
 
 			} else if (control is LabelEdit) {
@@ -441,19 +440,19 @@ namespace Garlavel {
 			} else if (control is DataGridViewEdit) {
 				// Assigned to a static member of DataGridViewEdit, so it affects every grid, not
 				// only this control.
-				DataGridViewEdit.AlternatingRowBackColor = fAtual.fAlternativeGridRowBackColor;
+				DataGridViewEdit.AlternatingRowBackColor = Atual.fAlternativeGridRowBackColor;
 
 			} else if (control is AxPushButton) {
 				AxPushButton pushButton = control as AxPushButton;
 
-				pushButton.Appearance = fAtual.Appearance;
+				pushButton.Appearance = Atual.Appearance;
 			} else if (control is AxRadioButton) {
 				AxRadioButton radioButton = control as AxRadioButton;
-				radioButton.Appearance = fAtual.Appearance;
+				radioButton.Appearance = Atual.Appearance;
 
 			} else if (control is AxGroupBox) {
 				AxGroupBox groupBox = control as AxGroupBox;
-				groupBox.Appearance = fAtual.Appearance;
+				groupBox.Appearance = Atual.Appearance;
 				if (fAtual is TemaOffice2013) {
 					groupBox.BackColor = Color.White;
 				} else {
