@@ -25,6 +25,7 @@ namespace Garlavel
         #region override
         protected override void OnCarregar()
         {
+            fHabilitarGravacao = false;
             if (fUsuarios == null)
                 fUsuarios = new DbCFeSql().ConsultaListaUsuarios();
 
@@ -155,6 +156,7 @@ namespace Garlavel
         private void check_CheckedChanged(object sender, EventArgs e)
         {
             ataulizarCampos();
+            ControlEdit_TextChanged(sender, e);
         }
 
         private void textEmailDestinatarios_Validated(object sender, EventArgs e)

@@ -30,6 +30,7 @@ namespace Garlavel
         /// </summary>
         protected override void OnCarregar()
         {
+            fHabilitarGravacao = false;
             // The user list is queried only once for each instance and reused when the panel is
             // loaded again.
             if (fUsuarios == null)
@@ -157,6 +158,7 @@ namespace Garlavel
         private void check_CheckedChanged(object sender, EventArgs e)
         {
             ataulizarCampos();
+            ControlEdit_TextChanged(sender, e);
         }
 
         private void textEmailDestinatarios_Validated(object sender, EventArgs e)

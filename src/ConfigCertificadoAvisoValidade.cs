@@ -40,6 +40,7 @@ namespace Garlavel
 
 		protected override void OnCarregar()
 		{
+			fHabilitarGravacao = false;
 			// The user list is queried only once per panel instance. Later loads reuse it.
 			if (fUsuarios == null)
 			{
@@ -183,6 +184,7 @@ namespace Garlavel
 		private void check_CheckedChanged(object sender, EventArgs e)
 		{
 			ataulizarCampos();
+			ControlEdit_TextChanged(sender, e);
 		}
 		
 		private void textEmailDestinatarios_Validated(object sender, EventArgs e)

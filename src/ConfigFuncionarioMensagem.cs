@@ -23,6 +23,7 @@ namespace Garlavel
 
 		protected override void OnCarregar()
 		{
+			fHabilitarGravacao = false;
 			if (fUsuarios == null)
 			{
 				fUsuarios = new DbCFeSql().ConsultaListaUsuarios();

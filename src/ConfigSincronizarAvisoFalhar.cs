@@ -39,6 +39,7 @@ namespace Garlavel
 		#region Eventos
 		protected override void OnCarregar()
 		{
+			fHabilitarGravacao = false;
 			// The user list is queried once and reused on later loads.
 			if(fUsuarios == null)
 				fUsuarios = new DbCFeSql().ConsultaListaUsuarios();
@@ -79,6 +80,7 @@ namespace Garlavel
 			}
 
 			ataulizarCampos();
+			fHabilitarGravacao = true;
 		}
 
 		protected override void OnGravar()
@@ -407,6 +409,7 @@ namespace Garlavel
             this.checkTela.TabIndex = 2;
             this.checkTela.Text = "Gerar aviso na tela";
             this.checkTela.UseVisualStyleBackColor = true;
+            this.checkTela.CheckedChanged += new System.EventHandler(this.ControlEdit_TextChanged);
             // 
             // label2
             // 

@@ -34,6 +34,7 @@ namespace Garlavel
 
 		protected override void OnCarregar()
 		{
+			fHabilitarGravacao = false;
 			// The user list is queried only once per instance and reused on later loads.
 			if (fUsuarios == null)
 				fUsuarios = new DbCFeSql().ConsultaListaUsuarios();

@@ -29,6 +29,7 @@ namespace Garlavel
 
 		protected override void OnCarregar ()
 		{
+			fHabilitarGravacao = false;
 			// The user list is queried once per panel instance; later loads reuse it.
 			if (fUsuarios == null)
 			{

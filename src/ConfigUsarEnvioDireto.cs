@@ -39,11 +39,13 @@ namespace Garlavel
         /// </summary>
         protected override void OnCarregar()
 		{
+            this.fHabilitarGravacao = false;
             this.textHost.Text = this.Servidor.EnvioDiretoHost;
             this.textPorta.Value = this.Servidor.EnvioDiretoPort;
             this.checkAutenticacao.Checked = this.Servidor.EnvioDiretoAutenticacao;
             this.textUsuario.Text = this.Servidor.EnvioDiretoUsuario;
             this.textSenha.Text = this.Servidor.EnvioDiretoSenha;
+            this.fHabilitarGravacao = true;
 		}
 
 		protected override void OnGravar()
@@ -105,7 +107,7 @@ namespace Garlavel
 			Cursor.Current = Cursors.Default;
 			// A null result means the message was sent.
 			if (erro == null)
-				MessageBox.Show("Mensagem teste enviada com sucesso!", "Controle CF-e", MessageBoxButtons.OK, MessageBoxIcon.Warning);
+				MessageBox.Show("Mensagem teste enviada com sucesso!", "Controle CF-e", MessageBoxButtons.OK, MessageBoxIcon.Information);
 			else
 				MessageBox.Show("Erro ao enviar a mensagem teste.\n" + erro.Message, "Controle CF-e", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
@@ -185,6 +187,7 @@ namespace Garlavel
             this.checkAutenticacao.Location = new System.Drawing.Point(6, 67);
             this.checkAutenticacao.Name = "checkAutenticacao";
             this.checkAutenticacao.Size = new System.Drawing.Size(93, 24);
+            this.checkAutenticacao.CheckedChanged += new System.EventHandler(this.ControlEdit_TextChanged);
             this.checkAutenticacao.TabIndex = 2;
             this.checkAutenticacao.Text = "Autenticação";
             this.checkAutenticacao.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
@@ -240,6 +243,7 @@ namespace Garlavel
             this.textSenha.Name = "textSenha";
             this.textSenha.PasswordChar = '|';
             this.textSenha.Size = new System.Drawing.Size(102, 20);
+            this.textSenha.TextChanged += new System.EventHandler(this.ControlEdit_TextChanged);
             this.textSenha.TabIndex = 4;
             // 
             // textUsuario
@@ -252,6 +256,7 @@ namespace Garlavel
             this.textUsuario.MaxLength = 50;
             this.textUsuario.Name = "textUsuario";
             this.textUsuario.Size = new System.Drawing.Size(401, 20);
+            this.textUsuario.TextChanged += new System.EventHandler(this.ControlEdit_TextChanged);
             this.textUsuario.TabIndex = 3;
             // 
             // textHost
@@ -264,6 +269,7 @@ namespace Garlavel
             this.textHost.MaxLength = 80;
             this.textHost.Name = "textHost";
             this.textHost.Size = new System.Drawing.Size(401, 20);
+            this.textHost.TextChanged += new System.EventHandler(this.ControlEdit_TextChanged);
             this.textHost.TabIndex = 0;
             // 
             // textPorta
@@ -271,9 +277,10 @@ namespace Garlavel
             this.textPorta.DataField = null;
             this.textPorta.EditValue = null;
             this.textPorta.Location = new System.Drawing.Point(85, 45);
-            this.textPorta.MaxLength = 3;
+            this.textPorta.MaxLength = 5;
             this.textPorta.Name = "textPorta";
             this.textPorta.Size = new System.Drawing.Size(41, 20);
+            this.textPorta.TextChanged += new System.EventHandler(this.ControlEdit_TextChanged);
             this.textPorta.TabIndex = 1;
             this.textPorta.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
             this.textPorta.Value = 0;
