@@ -56,12 +56,12 @@ namespace Garlavel.Controls
 
             tmpDisable.Location = new Point(2, 2);
 
-            // Only resized when already taller than 4 and wider than 21; the 21 pixels leave the
-            // dropdown button uncovered.
-            if (tmpDisable.Height > 4)
+            // Only resized when the combo is taller than 4 and wider than 21; the 21 pixels leave
+            // the dropdown button uncovered.
+            if (this.Height > 4)
                 tmpDisable.Height = this.Height - 4;
 
-            if (tmpDisable.Width > 21)
+            if (this.Width > 21)
                 tmpDisable.Width = this.Width - 21;
         }
 
@@ -144,7 +144,7 @@ namespace Garlavel.Controls
                             try
                             {
                                 for (int c = 0; c < this.Items.Count; c++)
-                                    if (this.Items[c].ToString().ToUpper().StartsWith(fFiltro.ToUpper()))
+                                    if (this.GetItemText(this.Items[c]).ToUpper().StartsWith(fFiltro.ToUpper()))
                                     {
                                         this.SelectedIndex = c;
                                         break;

@@ -73,7 +73,7 @@ namespace Garlavel.Controls
 
         protected override void WndProc(ref Message m)
         {
-            if (m.Msg == WM_SYSCOMMAND && m.WParam == SC_MINIMIZE)
+            if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) == SC_MINIMIZE.ToInt32())
             {
                 // Saved only from the normal state so a maximized size is never stored.
                 if (WindowState == FormWindowState.Normal)
@@ -81,7 +81,7 @@ namespace Garlavel.Controls
                     SizeOld = Size;
                 }
             }
-            else if (m.Msg == WM_SYSCOMMAND && m.WParam == SC_RESTORE)
+            else if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) == SC_RESTORE.ToInt32())
             {
                 // Applied before the base call, while the window still reports Minimized.
                 if (WindowState == FormWindowState.Minimized)

@@ -195,10 +195,14 @@ namespace Garlavel.Controls
 
         void DataGridViewEdit_Disposed(object sender, EventArgs e)
         {
-            // Only the header pen is released here; the row pen is created lazily in the same way.
+            // Both pens are created lazily while painting and released here.
             if (this.penBordaHeader != null)
             {
                 this.penBordaHeader.Dispose();
+            }
+            if (this.penBordaRow != null)
+            {
+                this.penBordaRow.Dispose();
             }
             if (Instancias.Contains(this))
             {

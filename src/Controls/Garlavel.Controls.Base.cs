@@ -99,10 +99,10 @@ namespace Garlavel.Controls
 
             base.OnKeyPress(e);
 
-            // Slashes are appended after the base handler so the typed digit is already in Text; a
+            // The typed key goes into Text after this handler, so the slash is appended before it; a
             // slash typed by the user or a blocked key skips this.
             if (this.Text.Length == 2
-                && !Char.IsControl(e.KeyChar)
+                && !Char.IsControl(e.KeyChar) && e.KeyChar != '/'
                 && !this.Text.Contains('/')
                 && !e.Handled)
             {
@@ -112,7 +112,7 @@ namespace Garlavel.Controls
             }
 
             if (this.Text.Length == 5
-                && !Char.IsControl(e.KeyChar))
+                && !Char.IsControl(e.KeyChar) && e.KeyChar != '/')
             {
                 if (this.Text.Count(f => f == '/') <= 1
                     && !e.Handled)
@@ -144,12 +144,12 @@ namespace Garlavel.Controls
                 int month = 0;
                 int year = 0;
                 // A lone number is taken as a day of the current month; "5" in March 2024 becomes
-                // "05/03/2024", and a day past the month's end yields today instead.
+                // "05/03/2024", and a zero day or one past the month's end yields today instead.
                 if (fMasks.Length == 1)
                 {
                     if (int.TryParse(fMasks[0], out day))
                     {
-                        if (day <= DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month))
+                        if (day > 0 && day <= DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month))
                         {
                             this.Text = new DateTime(DateTime.Today.Year, DateTime.Today.Month, day).ToString("dd/MM/yyyy");
                         }
@@ -196,13 +196,11 @@ namespace Garlavel.Controls
                             int I = int.Parse(DateTime.Today.Year.ToString("0000").Substring(2, 2));
                             if (year > I + 10)
                             {
-                                // Single-digit years such as "5" concatenate to "205", which the
-                                // 1760 floor below then replaces with the current year.
                                 year = int.Parse(DateTime.Today.Year.ToString("0000").Substring(0, 2) + "00") - 100 + year;
                             }
                             else
                             {
-                                year = int.Parse(DateTime.Today.Year.ToString("0000").Substring(0, 2) + year.ToString());
+                                year = int.Parse(DateTime.Today.Year.ToString("0000").Substring(0, 2) + year.ToString("00"));
                             }
                         }
                         catch (Exception)
@@ -235,9 +233,8 @@ namespace Garlavel.Controls
             else if (this.ValidateText() != null
                 && this.Text.Length == 8)
             {
-                // This splits the parsed DateTime's string form, so it depends on the current
-                // culture writing dates day/month/year with slashes.
-                string[] fMasks = this.ValidateText().ToString().Split('/');
+                // This splits the parsed date written as day/month/two-digit year.
+                string[] fMasks = ((DateTime)this.ValidateText()).ToString("dd'/'MM'/'yy").Split('/');
 
                 if (fMasks.Length == 3)
                 {

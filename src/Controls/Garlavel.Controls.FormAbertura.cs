@@ -14,6 +14,9 @@ namespace Garlavel.Controls
             int nWidthEllipse,
             int nHeightEllipse);
 
+        [System.Runtime.InteropServices.DllImport("Gdi32.dll")]
+        static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// Holds the one splash shown at a time; HideSplash clears it, so the next call builds a
         /// new form.
@@ -38,7 +41,9 @@ namespace Garlavel.Controls
             // Arredondando os cantos, onde há o GDI do Windows.
             try
             {
-                this.Region = System.Drawing.Region.FromHrgn(CreateRoundRectRgn(0, 0, Width, Height, 34, 34));
+                IntPtr regiao = CreateRoundRectRgn(0, 0, Width, Height, 34, 34);
+                this.Region = System.Drawing.Region.FromHrgn(regiao);
+                DeleteObject(regiao);
             }
             catch (DllNotFoundException)
             {
@@ -117,9 +122,8 @@ namespace Garlavel.Controls
         public static void HideSplash()
         {
             if (fInstance != null)
-                fInstance.Hide();
-            // Hides without disposing; the reference is cleared so the next ShowSplash creates a
-            // fresh instance.
+                fInstance.Dispose();
+            // Disposed and cleared, so the next ShowSplash creates a fresh instance.
             fInstance = null;
         }
 

@@ -29,6 +29,7 @@ namespace Garlavel.Controls
             set
             {
                 fGradientStart = value;
+                Invalidate();
             }
         }
 
@@ -43,6 +44,7 @@ namespace Garlavel.Controls
             set
             {
                 fGradientEnd = value;
+                Invalidate();
             }
         }
 
@@ -68,6 +70,7 @@ namespace Garlavel.Controls
                 {
                     fAngle = value;
                 }
+                Invalidate();
             }
         }
 

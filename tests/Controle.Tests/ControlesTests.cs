@@ -85,6 +85,11 @@ namespace Controle.Tests
                 Tecla(cep, Keys.F4);
                 Assert.Equal(new[] { "FELIPE SCHMIDT", "CENTRO", "FLORIANOPOLIS", "SC", "88010-400" },
                     new[] { EnderecoEdit.Campos.Endereco, EnderecoEdit.Campos.Bairro, EnderecoEdit.Campos.Cidade, EnderecoEdit.Campos.UF, EnderecoEdit.Campos.CEP }.Select(endereco.GetValor));
+
+                new DbSql("CEPs.mdb").ExecuteNonQuery("INSERT INTO Tabela_Cidade (Codigo, UF, Nome, CEP) VALUES (1, 'SC', 'RIBEIRAO DA ILHA (FLORIANOPOLIS)', '88064-000')");
+                cep.Text = "88064-000";
+                Tecla(cep, Keys.Return);
+                Assert.Equal("FLORIANOPOLIS", endereco.GetValor(EnderecoEdit.Campos.Cidade));
             }
         }
 
