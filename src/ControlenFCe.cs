@@ -228,13 +228,14 @@ namespace Garlavel
         dias = pdv.Validade.Subtract(DateTime.Today).Days;
         // Only the 5-day tier repeats. AvisoDia lets it fire at most once per calendar day, while
         // the wider tiers rely on one-shot flags. Tiers are tested from narrowest to widest, so a
-        // terminal at 8 days gets the 10-day warning, and the skipped 20, 30 and 60 flags stay
-        // unset.
+        // terminal at 8 days gets the 10-day warning, and the skipped 20, 30 and 60 flags are set
+        // with it.
         if (Servidor.CertificadoAvisoValidade5 && dias <= 5
           && (!pdv.AvisoDia.HasValue || pdv.AvisoDia < DateTime.Today))
         {
           aviso = true;
           pdv.AvisoDia = DateTime.Today;
+          pdv.Aviso10 = pdv.Aviso20 = pdv.Aviso30 = pdv.Aviso60 = true;
           // The tier flag is stored with the terminal so later runs do not raise the same tier
           // again.
           Servidor.Gravar(pdv);
@@ -247,7 +248,7 @@ namespace Garlavel
           if (Servidor.CertificadoAvisoValidade10 && !pdv.Aviso10 && dias <= 10)
           {
             aviso = true;
-            pdv.Aviso10 = true;
+            pdv.Aviso10 = pdv.Aviso20 = pdv.Aviso30 = pdv.Aviso60 = true;
             Servidor.Gravar(pdv);
             if (UsarAvisos)
             {
@@ -258,7 +259,7 @@ namespace Garlavel
             if (Servidor.CertificadoAvisoValidade20 && !pdv.Aviso20 && dias <= 20)
             {
               aviso = true;
-              pdv.Aviso20 = true;
+              pdv.Aviso20 = pdv.Aviso30 = pdv.Aviso60 = true;
               Servidor.Gravar(pdv);
               if (UsarAvisos)
               {
@@ -269,7 +270,7 @@ namespace Garlavel
               if (Servidor.CertificadoAvisoValidade30 && !pdv.Aviso30 && dias <= 30)
               {
                 aviso = true;
-                pdv.Aviso30 = true;
+                pdv.Aviso30 = pdv.Aviso60 = true;
                 Servidor.Gravar(pdv);
                 if (UsarAvisos)
                 {

@@ -111,7 +111,7 @@ namespace Garlavel
         /// <summary>
         /// Lists coupons that reached the configured retry limit but are not flagged Erro. For
         /// example, with a limit of 3, a row with TentativaLimite 3 and Erro false is listed. This
-        /// keeps them apart from FillCuponsComFalha.
+        /// keeps them apart from FillCuponsComFalha. A limit of zero or less lists none.
         /// </summary>
         public DataTable FillCuponsTentativasAtingidas()
         {
@@ -125,7 +125,7 @@ namespace Garlavel
                 tbCupons = db.Fill(string.Format("SELECT Tabela_Nota1.Link, Tabela_Nota1.Dia AS Emissao, Tabela_Cli.Nome AS Cliente, Tabela_Nota1.Num_maquina AS Maquina, Tabela_Nota1.Numero, Tabela_CFe_Nota.Mensagem FROM Tabela_Nota1 \r\n" +
                     "INNER JOIN Tabela_CFe_Nota ON Tabela_CFe_Nota.Link = Tabela_Nota1.Link \r\n" +
                     "LEFT JOIN Tabela_Cli ON Tabela_Nota1.Cliente = Tabela_Cli.Codigo \r\n" +
-                    "WHERE Tabela_CFe_Nota.TentativaLimite >= {0} AND Tabela_CFe_Nota.Erro = {1} AND Tabela_Nota1.Unidade_Negocio = {2}",
+                    "WHERE Tabela_CFe_Nota.TentativaLimite >= {0} AND {0} > 0 AND Tabela_CFe_Nota.Erro = {1} AND Tabela_Nota1.Unidade_Negocio = {2}",
                     cFeConfig.TransmissaoLimiteTentativas, db.Con_Boolean(false), db.IdUnidadeAtual));
             }
 
@@ -141,7 +141,7 @@ namespace Garlavel
                 Tabela_CFe_Config cFeConfig = new Tabela_CFe_Config();
                 cFeConfig.CarregaPrimeiro(db);
 
-                object oValue = db.ExecuteScalar("SELECT Count(*) AS Total FROM Tabela_CFe_Nota WHERE Erro = " + db.Con_Boolean(true));
+                object oValue = db.ExecuteScalar("SELECT Count(*) AS Total FROM Tabela_CFe_Nota INNER JOIN Tabela_Nota1 ON Tabela_CFe_Nota.Link = Tabela_Nota1.Link WHERE Erro = " + db.Con_Boolean(true) + " AND Tabela_Nota1.Unidade_Negocio = " + db.IdUnidadeAtual);
                 // Count(*) is checked for null and DBNull before conversion, so an empty result
                 // reads as false.
                 if (oValue != null && oValue != DBNull.Value && Convert.ToInt32(oValue) > 0)
@@ -165,8 +165,8 @@ namespace Garlavel
                 // A limit of zero or less skips the query entirely and reports false.
                 if (cFeConfig.TransmissaoLimiteTentativas > 0)
                 {
-                    object oValue = db.ExecuteScalar(string.Format("SELECT Count(*) AS Total FROM Tabela_CFe_Nota INNER JOIN Tabela_Nota1 ON Tabela_CFe_Nota.Link = Tabela_Nota1.Link WHERE TentativaLimite >= {0} AND Tabela_Nota1.Unidade_Negocio = {1}",
-                        cFeConfig.TransmissaoLimiteTentativas, db.IdUnidadeAtual));
+                    object oValue = db.ExecuteScalar(string.Format("SELECT Count(*) AS Total FROM Tabela_CFe_Nota INNER JOIN Tabela_Nota1 ON Tabela_CFe_Nota.Link = Tabela_Nota1.Link WHERE TentativaLimite >= {0} AND Tabela_CFe_Nota.Erro = {2} AND Tabela_Nota1.Unidade_Negocio = {1}",
+                        cFeConfig.TransmissaoLimiteTentativas, db.IdUnidadeAtual, db.Con_Boolean(false)));
 
                     if (oValue != null && oValue != DBNull.Value && Convert.ToInt32(oValue) > 0)
                     {

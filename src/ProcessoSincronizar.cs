@@ -146,11 +146,10 @@ namespace Garlavel
             public SincInfo(string arquivo)
             {
                 this.fArquivo = arquivo;
-                // The PDV number is read from characters 22–24 of the file name; a shorter name
-                // throws ArgumentOutOfRangeException and a non-numeric slice throws
-                // FormatException, and neither is caught in the listing loop, so one malformed
-                // file aborts the whole run.
-                this.fNumero = int.Parse(Path.GetFileNameWithoutExtension(this.fArquivo).Substring(22, 3));
+                // The PDV number is read from characters 22–24 of the file name; a shorter name or
+                // a non-numeric slice gives 0.
+                string nome = Path.GetFileNameWithoutExtension(this.fArquivo);
+                int.TryParse(nome.Length >= 25 ? nome.Substring(22, 3) : string.Empty, out this.fNumero);
             }
 
             public int Numero
@@ -322,6 +321,8 @@ namespace Garlavel
                         }
                         catch (Exception)
                         {
+                            // The PDV's folder could not be listed, so the pass counts as failed.
+                            this.fStatusFalha = true;
                         }
                     }
                 }
@@ -377,6 +378,7 @@ namespace Garlavel
                 // Returns null when the file name is shorter than 35 characters; the existence
                 // checks below then receive a null path.
                 arquivoDestino = this.getArquivoDestinoAutorizado(info.Arquivo);
+                fazerUpdate = false;
                 if (this.testaExisteCaminhoArquivoDestino(info.Numero, arquivoDestino))
                 {
                     if (System.IO.File.Exists(arquivoDestino))

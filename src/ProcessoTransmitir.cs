@@ -320,7 +320,7 @@ namespace Garlavel
                         // growing, and it is the value that filters retries.
                         attempt = 0;
                         if (this.UsarAvisos)
-                            Servicos.OnAvisar(Avisos.TransmissaoFalhar, string.Format("Falha ao tentar transmitir pela {3}ª vez o Cupom nº {0}-{1}: {2}", item["Numero"], item["Maquina"], msg.Replace("§", System.Environment.NewLine), this.Servidor.TransmissaoAvisoFalharTentativas), cmd.Link);
+                            Servicos.OnAvisar(Avisos.TransmissaoFalhar, string.Format("Falha ao tentar transmitir pela {3}ª vez o Cupom nº {0}-{1}: {2}", item["Numero"], item["Maquina"], msg.Replace("§", System.Environment.NewLine), item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1), cmd.Link);
                     }
 
                     // atualizar a notaControle

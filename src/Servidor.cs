@@ -1322,10 +1322,8 @@ namespace Garlavel
         private Tabela_CFe_Config fConfig;
 
         /// <summary>
-        /// Compares each Tabela_CFe_Config property that this class also has. Values are compared
-        /// with == on object, which is reference equality, so boxed value types that are equal
-        /// still compare as different. The result is true only when every pair is the same
-        /// reference.
+        /// Compares each Tabela_CFe_Config property that this class also has, by value. The result
+        /// is true when any pair differs.
         /// </summary>
         public bool PossuiModificacoes()
         {
@@ -1336,12 +1334,12 @@ namespace Garlavel
                 PropertyInfo innerPi = GetType().GetProperty(pi.Name);
                 if (innerPi != null)
                 {
-                    res = res && pi.GetValue(fConfig, null) == pi.GetValue(this, null);
+                    res = res && object.Equals(pi.GetValue(fConfig, null), innerPi.GetValue(this, null));
                     if (!res)
                         break;
                 }
             }
-            return res;
+            return !res;
         }
 
         public event EventHandler ModificouAtributo;
@@ -1660,8 +1658,8 @@ namespace Garlavel
 
         /// <summary>
         /// Reentry guard. An update raised from inside CupomsAtualizarAntes, CupomsAtualizarDepois
-        /// or the database calls returns at once instead of recursing. The flag is reset on the
-        /// early return below, but an exception leaves it set and blocks all later updates.
+        /// or the database calls returns at once instead of recursing. The flag is reset however
+        /// the update ends, an exception included.
         /// </summary>
         private bool atualizarCupomsStatus = false;
         void IServicos.OnAtualizarCupoms()
@@ -1671,86 +1669,91 @@ namespace Garlavel
 
             atualizarCupomsStatus = true;
 
-            if (CupomsAtualizarAntes != null)
-                CupomsAtualizarAntes(this, EventArgs.Empty);
-
-            // With no licensed PDVs the machine list is empty, and ListaCupomsEmContingencia then
-            // filters on machine 0.
-            int[] maquinas = this.Licenciados.Select(item => item.Numero).ToArray();
-            DataTable tb = this.ListaCupomsEmContingencia(null, maquinas);
-
-            // A null table or one without columns means the query did not run, so the current list
-            // and alerts are kept untouched.
-            if (tb == null || tb.Columns.Count == 0)
+            try
             {
-                atualizarCupomsStatus = false;
-                return;
-            }
+                if (CupomsAtualizarAntes != null)
+                    CupomsAtualizarAntes(this, EventArgs.Empty);
 
-            if (tb.Rows.Count == 0)
-            {
-                this.Cupoms.Rows.Clear();
-                this.Cupoms.AcceptChanges();
-            }
-            else
-            {
-                #region // Deleta as notas transmitidas
+                // With no licensed PDVs the machine list is empty, and ListaCupomsEmContingencia then
+                // filters on machine 0.
+                int[] maquinas = this.Licenciados.Select(item => item.Numero).ToArray();
+                DataTable tb = this.ListaCupomsEmContingencia(null, maquinas);
 
-                // First drops rows already marked authorized, then rows whose Link is no longer
-                // pending, and then adds only the new Links. This keeps the row objects bound to
-                // the screen and their local state for receipts that are still pending.
-                DataRow[] deletar = this.Cupoms.Select(@"ISNULL(Autorizado, False)");
-                foreach (DataRow item in deletar)
-                    this.Cupoms.Rows.Remove(item);
-                this.Cupoms.AcceptChanges();
-
-                #endregion
-
-                #region // Deleta as existentes
-                deletar = this.Cupoms.Select();
-                foreach (DataRow item in deletar)
+                // A null table or one without columns means the query did not run, so the current list
+                // and alerts are kept untouched.
+                if (tb == null || tb.Columns.Count == 0)
                 {
-                    if (tb.Select(string.Format("Link = {0}", item["Link"])).Length == 0)
-                        this.Cupoms.Rows.Remove(item);
+                    atualizarCupomsStatus = false;
+                    return;
                 }
-                this.Cupoms.AcceptChanges();
-                #endregion
 
-                foreach (DataRow item in tb.Rows)
+                if (tb.Rows.Count == 0)
                 {
-                    if (!this.Cupoms.Rows.Contains(item["Link"]))
+                    this.Cupoms.Rows.Clear();
+                    this.Cupoms.AcceptChanges();
+                }
+                else
+                {
+                    #region // Deleta as notas transmitidas
+
+                    // First drops rows already marked authorized, then rows whose Link is no longer
+                    // pending, and then adds only the new Links. This keeps the row objects bound to
+                    // the screen and their local state for receipts that are still pending.
+                    DataRow[] deletar = this.Cupoms.Select(@"ISNULL(Autorizado, False)");
+                    foreach (DataRow item in deletar)
+                        this.Cupoms.Rows.Remove(item);
+                    this.Cupoms.AcceptChanges();
+
+                    #endregion
+
+                    #region // Deleta as existentes
+                    deletar = this.Cupoms.Select();
+                    foreach (DataRow item in deletar)
                     {
-                        DataRow row = this.Cupoms.NewRow();
-                        row["Link"] = item["Link"];
-                        row["Numero"] = item["Numero"];
-                        row["Maquina"] = item["Maquina"];
-                        row["Emissao"] = item["Emissao"];
-                        row["Cliente"] = item["Cliente"];
-                        row["Mensagem"] = item["Mensagem"];
-                        // A missing Tabela_CFe_Nota row (left join) gives a null Erro, stored as
-                        // false.
-                        row["Erro"] = item.Field<bool?>("Erro") ?? false;
-                        row["Tentativa"] = item["Tentativa"];
-                        row["TentativaLimite"] = item.IsNull("TentativaLimite") ? 0 : item["TentativaLimite"];
-                        row["LimiteTentativas"] = this.TransmissaoLimiteTentativas;
-                        row["Ultima"] = item["Ultima"];
-                        row["Autorizado"] = false;
-                        this.Cupoms.Rows.Add(row);
-                        this.Cupoms.AcceptChanges();
+                        if (tb.Select(string.Format("Link = {0}", item["Link"])).Length == 0)
+                            this.Cupoms.Rows.Remove(item);
+                    }
+                    this.Cupoms.AcceptChanges();
+                    #endregion
+
+                    foreach (DataRow item in tb.Rows)
+                    {
+                        if (!this.Cupoms.Rows.Contains(item["Link"]))
+                        {
+                            DataRow row = this.Cupoms.NewRow();
+                            row["Link"] = item["Link"];
+                            row["Numero"] = item["Numero"];
+                            row["Maquina"] = item["Maquina"];
+                            row["Emissao"] = item["Emissao"];
+                            row["Cliente"] = item["Cliente"];
+                            row["Mensagem"] = item["Mensagem"];
+                            // A missing Tabela_CFe_Nota row (left join) gives a null Erro, stored as
+                            // false.
+                            row["Erro"] = item.Field<bool?>("Erro") ?? false;
+                            row["Tentativa"] = item["Tentativa"];
+                            row["TentativaLimite"] = item.IsNull("TentativaLimite") ? 0 : item["TentativaLimite"];
+                            row["LimiteTentativas"] = this.TransmissaoLimiteTentativas;
+                            row["Ultima"] = item["Ultima"];
+                            row["Autorizado"] = false;
+                            this.Cupoms.Rows.Add(row);
+                            this.Cupoms.AcceptChanges();
+                        }
                     }
                 }
+
+                // Runs on every successful query, even one with no rows. In that case links is empty,
+                // DELETE_RegistrosSemVinculos returns without deleting, but every alert with a Link
+                // above 0 is still dropped from memory.
+                deletaNaoVinculados(tb.AsEnumerable().Select(item => Convert.ToInt32(item["Link"])).ToArray());
+                this.Cupoms.AcceptChanges();
+
+                if (CupomsAtualizarDepois != null)
+                    CupomsAtualizarDepois(this, EventArgs.Empty);
             }
-
-            // Runs on every successful query, even one with no rows. In that case links is empty,
-            // DELETE_RegistrosSemVinculos returns without deleting, but every alert with a Link
-            // above 0 is still dropped from memory.
-            deletaNaoVinculados(tb.AsEnumerable().Select(item => Convert.ToInt32(item["Link"])).ToArray());
-            this.Cupoms.AcceptChanges();
-
-            if (CupomsAtualizarDepois != null)
-                CupomsAtualizarDepois(this, EventArgs.Empty);
-
-            atualizarCupomsStatus = false;
+            finally
+            {
+                atualizarCupomsStatus = false;
+            }
         }
 
         private void deletaNaoVinculados(int[] links)
@@ -1855,9 +1858,7 @@ namespace Garlavel
             }
             else if (aviso == Avisos.SincronizarFalhar)
             {
-                // The title shows the transmission retry setting, not a sync one. Sync failures
-                // are not counted here.
-                titulo = string.Format("Erro após {0} tentativas de realizar a sincronização dos Xmls dos PDVs para o Servidor", this.TransmissaoAvisoFalharTentativas);
+                titulo = string.Format("Erro após {0} tentativas de realizar a sincronização dos Xmls dos PDVs para o Servidor", this.SincronizarAvisoFalharTentativas);
 
                 if (this.SincronizarAvisoFalhar && this.SincronizarAvisoFalharTela)
                     this.avisar_Tela(aviso, mensagem);
@@ -1885,14 +1886,14 @@ namespace Garlavel
         }
 
         /// <summary>
-        /// Recipients are employee IDs separated by ; or ,. Convert.ToInt32 throws on an empty or
-        /// non-numeric entry, including a trailing separator.
+        /// Recipients are employee IDs separated by ;, , or spaces; empty entries are skipped.
+        /// Convert.ToInt32 throws on a non-numeric entry.
         /// </summary>
         private void avisar_Mensagem(Avisos aviso, string mensagem, string destinatarios)
         {
             DbCFeSql sql = new DbCFeSql();
             int remetente = this.FuncionarioMensagem;
-            string[] ids = destinatarios.Split(new char[] { ';', ',' });
+            string[] ids = (destinatarios ?? string.Empty).Split(new char[] { ';', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
             sql.INSERT_Mensagem(remetente, ids.Select(item => Convert.ToInt32(item)).ToArray(), mensagem);
         }
 
@@ -2408,6 +2409,7 @@ ORDER BY Tabela_Nota1.Dia DESC";
                 try
                 {
                     item.Kill();
+                    item.WaitForExit();
                 }
                 catch (Exception)
                 {
@@ -2463,9 +2465,9 @@ ORDER BY Tabela_Nota1.Dia DESC";
         /// <returns></returns>
         public void ConfigurarInicioServicoCFe()
         {
-            // fCFe_Debugar is set from whether BackupCaminho is an existing file. Then the running
+            // fCFe_Debugar is set from whether the debug file exists. Then the running
             // process is ended and the exchange files are cleared, so the service starts fresh.
-            this.fCFe_Debugar = File.Exists(this.BackupCaminho);
+            this.fCFe_Debugar = ProgramUtil.Debugar;
 
             this.Finaliza_Processos_Windows_GarlavelCFe_dll();
             this.Excluir_Arquivos_da_Pasta_DLL_do_CFe();
@@ -2476,7 +2478,7 @@ ORDER BY Tabela_Nota1.Dia DESC";
         /// </summary>
         public InfoResult IniciarServicoCFe(bool iniciarServico = true)
         {
-            this.fCFe_Debugar = File.Exists(this.BackupCaminho);
+            this.fCFe_Debugar = ProgramUtil.Debugar;
 
             // Only stopping kills the process. When starting, the existing process is kept and
             // only leftover exchange files are removed before the start command.

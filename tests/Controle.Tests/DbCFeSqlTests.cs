@@ -32,10 +32,10 @@ namespace Controle.Tests
         public void CuponsComFalha_ListaOsMarcadosComErroDestaUnidade()
         {
             DbCFeSql sql = new DbCFeSql();
+            Controle(12, true, 1, "Outra loja");
             Assert.False(sql.PossuiCuponsComFalha());
             Controle(10, true, 1, "Rejeição 999");
             Controle(11, false, 1, null);
-            Controle(12, true, 1, "Outra loja");
 
             Assert.True(sql.PossuiCuponsComFalha());
             DataRow linha = sql.FillCuponsComFalha().AsEnumerable().Single();
@@ -48,9 +48,9 @@ namespace Controle.Tests
         {
             DbCFeSql sql = new DbCFeSql();
             Controle(10, false, 2, null);
+            Controle(10, true, 5, "Rejeição");
             Assert.False(sql.PossuiCuponsTentativasAtingidas());
             Controle(11, false, 3, "Sem resposta");
-            Controle(10, true, 5, "Rejeição");
 
             Assert.True(sql.PossuiCuponsTentativasAtingidas());
             Assert.Equal(new[] { 11 }, sql.FillCuponsTentativasAtingidas().AsEnumerable().Select(row => Convert.ToInt32(row["Link"])).ToArray());

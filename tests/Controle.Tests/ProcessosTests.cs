@@ -156,10 +156,8 @@ namespace Controle.Tests
             Assert.Equal(Avisos.CertificadoValidade30, fServidor.Alertas.Single().Aviso);
             Assert.Contains("Faltam 25 dias", fServidor.Alertas.Single().Mensagem);
             tabela.Carregar(new DbSql(), "Numero = 1");
-            Assert.Equal(new[] { true, false }, new[] { tabela.Aviso30, tabela.Aviso60 });
+            Assert.Equal(new[] { true, true }, new[] { tabela.Aviso30, tabela.Aviso60 });
 
-            Rodar(processo);
-            Assert.Equal(Avisos.CertificadoValidade60, fServidor.Alertas.Single(alerta => alerta.Aviso != Avisos.CertificadoValidade30).Aviso);
             Rodar(processo);
             Assert.Empty(fServidor.Alertas);
 
