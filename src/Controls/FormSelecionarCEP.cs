@@ -125,7 +125,10 @@ namespace Garlavel.Controls
             // Order matters. carregaUFs already selected the first state and loaded its cities.
             // Selecting PesquisaUF reloads the cities for that state, so the city can only be
             // chosen after this line.
-            comboUF.SelectedItem = PesquisaUF;
+            if (!string.IsNullOrEmpty(PesquisaUF))
+            {
+                comboUF.SelectedItem = PesquisaUF;
+            }
             if (!string.IsNullOrEmpty(PesquisaCidade))
             {
                 comboCidade.SelectedValue = PesquisaCidade;

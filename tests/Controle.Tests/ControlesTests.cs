@@ -56,6 +56,9 @@ namespace Controle.Tests
                 form.Show();
                 MaskedTextBox cep = Controle<MaskedTextBox>(endereco, "textCEP");
 
+                Tecla(cep, Keys.F4);
+                Assert.Equal(new[] { "NOVA PETROPOLIS", "RS" }, new[] { endereco.GetValor(EnderecoEdit.Campos.Cidade), endereco.GetValor(EnderecoEdit.Campos.UF) });
+
                 cep.Text = "90010-000";
                 Tecla(cep, Keys.Return);
                 Assert.Equal(new[] { "RUA DOS ANDRADAS", "CENTRO HISTORICO", "PORTO ALEGRE", "RS", "90010-000" },
