@@ -371,7 +371,8 @@ namespace Garlavel.Controls
                 // The query matches street CEPs and city-wide CEPs. The left joins keep a city row
                 // that has no streets, and its street columns are then null. When the city name
                 // holds '(', the district comes from the text before it instead of the street row,
-                // and the city from the text inside the parentheses. The city's CEP is preferred over the street's when it is not null.
+                // and the city from the text inside the parentheses. The city's CEP is preferred
+                // over the street's when it is not null.
                 string cmdCep = @"SELECT 
 Tabela_Ruas.Nome AS Rua  
 ,IIF( INSTR(Tabela_Cidade.Nome,'(') = 0,Tabela_Ruas.Bairro, MID(Tabela_Cidade.Nome, 1, INSTR(Tabela_Cidade.Nome,'(') - 1)) AS Bairro
