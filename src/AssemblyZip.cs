@@ -12,7 +12,7 @@ namespace Garlavel
 {
     class AssemblyZip
     {
-        private static List<AssemblyZipInfo> Assembles = new List<AssemblyZipInfo>();
+        private static List<AssemblyZipInfo> Assemblies = new List<AssemblyZipInfo>();
 
         /// <summary>
         /// Reads the gzip stream 4096 bytes at a time until Read returns 0, because the
@@ -47,22 +47,21 @@ namespace Garlavel
         /// All exceptions are swallowed, so a bad resource leaves the list empty or partly filled
         /// and Load just returns null.
         /// </summary>
-        private static void LoadResorses()
+        private static void LoadResources()
         {
             try
             {
                 var current = Assembly.GetExecutingAssembly();
-                LoadResorses(current);
+                LoadResources(current);
             }
             catch (Exception)
             {
             }
         }
 
-        private static void LoadResorses(Assembly assembly)
+        private static void LoadResources(Assembly assembly)
         {
-            var resourses = assembly.GetManifestResourceNames();
-            foreach (var nome in resourses)
+            foreach (var nome in assembly.GetManifestResourceNames())
             {
                 if (!nome.EndsWith(".resources"))
                     continue;
@@ -70,11 +69,11 @@ namespace Garlavel
                 {
                     using (var reader = new ResourceReader(stream))
                     {
-                        foreach (DictionaryEntry dret in reader)
+                        foreach (DictionaryEntry entrada in reader)
                         {
-                            if (dret.Value is byte[])
+                            if (entrada.Value is byte[])
                             {
-                                var buf = (byte[])dret.Value;
+                                var buf = (byte[])entrada.Value;
 
                                 // Checks the gzip magic bytes, deflate method 8, and flag 8
                                 // (FNAME), which means a zero-terminated original file name
@@ -87,11 +86,11 @@ namespace Garlavel
                                     // allocation throws.
                                     var final = Array.FindIndex<byte>(buf, pos, x => x == 0);
                                     var temp = new byte[final - pos];
-                                    Array.Copy(buf, 10, temp, 0, final - pos);
+                                    Array.Copy(buf, pos, temp, 0, final - pos);
                                     var assemblyName = Encoding.Default.GetString(temp);
-                                    if (!Assembles.Exists(item => item.Nome == assemblyName))
+                                    if (!Assemblies.Exists(item => item.Nome == assemblyName))
                                     {
-                                        Assembles.Add(new AssemblyZipInfo(assemblyName, ref buf));
+                                        Assemblies.Add(new AssemblyZipInfo(assemblyName, ref buf));
                                     }
                                 }
                             }
@@ -105,14 +104,14 @@ namespace Garlavel
         {
             // The list is filled lazily on the first call. If nothing was found, every later call
             // scans again.
-            if (Assembles.Count == 0)
+            if (Assemblies.Count == 0)
             {
-                LoadResorses();
+                LoadResources();
             }
 
             // The name match ignores case. Returns null when nothing matches or decompression
             // fails.
-            return Assembles
+            return Assemblies
                   .Where(item => item.Nome.ToLower() == nome.ToLower())
                   .Select(item => item.GetAssembly())
                   .FirstOrDefault();

@@ -46,10 +46,7 @@ namespace Garlavel
         {
             #region Exibe splash
 
-            if (Application.ProductVersion.Substring(0, 2) == "11")
-                FormAbertura.ShowSplash("Carregando tela de monitoramento...");
-            else
-                FormAbertura.ShowSplash("Carregando tela de monitoramento...");
+            FormAbertura.ShowSplash("Carregando tela de monitoramento...");
 
             base.OnShown(e);
 
@@ -104,19 +101,19 @@ namespace Garlavel
 
             if (fServidor.TrabalharServico && fServidor.SuportaServico)
             {
-                Processo fProcessoTransmitir = (from item in fServidor.Processos
-                                                where item is ProcessoTransmitir
-                                                select item).FirstOrDefault();
+                Processo processoTransmitir = (from item in fServidor.Processos
+                                               where item is ProcessoTransmitir
+                                               select item).FirstOrDefault();
 
-                if (fProcessoTransmitir != null)
+                if (processoTransmitir != null)
                 {
                     // Any running service is terminated before its start-up is configured again,
                     // so the transmit process is handed to a fresh service.
                     fServidor.TerminarServicoCFe();
                     fServidor.ConfigurarInicioServicoCFe();
 
-                    FormServico fServico = new FormServico();
-                    fServico.Processar(fProcessoTransmitir, WindowState == FormWindowState.Maximized);
+                    FormServico formServico = new FormServico();
+                    formServico.Processar(processoTransmitir, WindowState == FormWindowState.Maximized);
                 }
             }
 
@@ -139,10 +136,10 @@ namespace Garlavel
         {
             try
             {
-                bool fiDesignMode = false;
+                bool criou = false;
                 if (fMonitor == null)
                 {
-                    fiDesignMode = true;
+                    criou = true;
                     if (fServidor == null)
                     {
                         fServidor = new Servidor();
@@ -178,10 +175,7 @@ namespace Garlavel
 
                     TemaUtil.Show(fMonitor);
 
-                    if (Application.ProductVersion.Substring(0, 2) == "11")
-                        FormAbertura.ShowSplash("Iniciando processos...");
-                    else
-                        FormAbertura.ShowSplash("Iniciando processos...");
+                    FormAbertura.ShowSplash("Iniciando processos...");
 
                     fMonitor.OnInterface();
                     // Subscribed after OnInterface, so the status changes raised from then on
@@ -205,7 +199,7 @@ namespace Garlavel
 
                 // True only on the call that created the monitor. A call with iniciar true against
                 // an existing monitor never starts it again.
-                if (fiDesignMode)
+                if (criou)
                 {
                     if (iniciar)
                         fMonitor.Iniciar();
@@ -234,22 +228,22 @@ namespace Garlavel
             {
                 // Only one PDV window exists among the MDI children. A second click activates it
                 // instead of opening another.
-                FormPDV _current = (from item in MdiChildren.Where(item => item.GetType().Equals(typeof(FormPDV))) select item as FormPDV).FirstOrDefault();
+                FormPDV _formPDV = (from item in MdiChildren.Where(item => item.GetType().Equals(typeof(FormPDV))) select item as FormPDV).FirstOrDefault();
 
-                if (_current == null)
+                if (_formPDV == null)
                 {
-                    _current = new FormPDV(fServidor);
-                    _current.StartPosition = FormStartPosition.Manual;
-                    _current.Location = new Point(0, 0);
-                    _current.MdiParent = this;
+                    _formPDV = new FormPDV(fServidor);
+                    _formPDV.StartPosition = FormStartPosition.Manual;
+                    _formPDV.Location = new Point(0, 0);
+                    _formPDV.MdiParent = this;
 
-                    TemaUtil.Show(_current);
+                    TemaUtil.Show(_formPDV);
 
-                    _current.OnInterface();
+                    _formPDV.OnInterface();
                 }
                 else
                 {
-                    _current.Activate();
+                    _formPDV.Activate();
                 }
 
                 return;
@@ -283,7 +277,7 @@ namespace Garlavel
                 // The service setting is saved before the dialog so that only a change made in it
                 // starts or stops the service. Turning the service on starts it only when the
                 // component supports it.
-                bool TrabalharServicoEsvAux = fServidor.TrabalharServico;
+                bool trabalharServicoAntes = fServidor.TrabalharServico;
 
                 using (FormConfig _formConfig = new FormConfig(fServidor))
                 {
@@ -292,11 +286,11 @@ namespace Garlavel
 
                 #region Verifica se alterou a opção de trabalhar como serviço
 
-                if (TrabalharServicoEsvAux && !fServidor.TrabalharServico)
+                if (trabalharServicoAntes && !fServidor.TrabalharServico)
                 {
                     fServidor.TerminarServicoCFe();
                 }
-                else if (!TrabalharServicoEsvAux && fServidor.TrabalharServico && fServidor.SuportaServico)
+                else if (!trabalharServicoAntes && fServidor.TrabalharServico && fServidor.SuportaServico)
                 {
                     fServidor.IniciarServicoCFe(true);
                 }
@@ -353,7 +347,7 @@ namespace Garlavel
 
             CommandBarPopup cbPopUp = ribbonBar.AddSystemButton();
             cbPopUp.Caption = "Controle CF-e";
-            cbPopUp.IconId = 1200;
+            cbPopUp.IconId = MenuInfo.ID_LogoPrincipal;
             cbPopUp.CommandBar.SetIconSize(32, 32);
 
             CommandBarControl cbC;
@@ -449,8 +443,8 @@ namespace Garlavel
             cbPopUp.CommandBar.Controls.AddControl(cbC, Missing.Value);
 
             cbC = axCommandBars.CreateCommandBarControl("CXTPControlBitmap");
-            // This matches the system button's IconId, so the menu shows the same 1200 image.
-            cbC.Id = 1200;
+            // This matches the system button's IconId, so the menu shows the same logo image.
+            cbC.Id = MenuInfo.ID_LogoPrincipal;
             cbPopUp.CommandBar.Controls.AddControl(cbC, Missing.Value);
 
             #endregion
@@ -613,10 +607,7 @@ namespace Garlavel
         {
             Text = "Garlavel Controle CF-e";
 
-            if (Application.ProductVersion.Substring(0, 2) == "11")
-                FormAbertura.ShowSplash("Configurando tela principal...");
-            else
-                FormAbertura.ShowSplash("Configurando tela principal...");
+            FormAbertura.ShowSplash("Configurando tela principal...");
 
             // A window larger than the primary working area is shrunk to leave a 20 px margin. A
             // working area 700 px high sets Height to 680.

@@ -58,17 +58,16 @@ namespace Garlavel
             if (!atual.ProcessName.ToLower().EndsWith(".vshost"))
             {
                 System.Diagnostics.Process[] apps = System.Diagnostics.Process.GetProcessesByName(atual.ProcessName);
-                System.Diagnostics.Process statico = apps.Where(item => item.Id != atual.Id).FirstOrDefault();
-                if (statico != null)
+                System.Diagnostics.Process outraInstancia = apps.Where(item => item.Id != atual.Id).FirstOrDefault();
+                if (outraInstancia != null)
                 {
-                    ShowWindow(statico.MainWindowHandle, 1);
-                    SetForegroundWindow(statico.MainWindowHandle);
+                    ShowWindow(outraInstancia.MainWindowHandle, 1);
+                    SetForegroundWindow(outraInstancia.MainWindowHandle);
                     System.Diagnostics.Process.GetCurrentProcess().Kill();
                 }
             }
         }
 
-        static ResolveEventHandler ld;
         public static void AssemblyResolve(AppDomain domain)
         {
             AppCarregar = true;
@@ -88,7 +87,7 @@ namespace Garlavel
             if (fileName.EndsWith("resources"))
                 return null;
 
-            if (fileName.ToLower().Contains("XmlSerializers".ToLower()))
+            if (fileName.ToLower().Contains("xmlserializers"))
                 return null;
             fileName += ".dll";
             Assembly assembly = null;
@@ -112,7 +111,7 @@ namespace Garlavel
             {
                 string path = null;
                 if (System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) != null
-                        && System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory)).ToUpper() == "Dlls".ToUpper())
+                        && System.IO.Path.GetFileName(System.IO.Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory)).ToUpper() == "DLLS")
                     path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, fileName);
                 else
                 {

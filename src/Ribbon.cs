@@ -1,5 +1,4 @@
 using System;
-using XtremeTab = XtremeCommandBars;
 
 namespace Garlavel
 {

@@ -140,7 +140,7 @@ namespace Garlavel {
 					// When the assembly runs from a folder named DLLs (in any case), go up one
 					// level, because fArquivoDll already starts with "Dlls\". For example,
 					// "C:\App\DLLs" becomes "C:\App\Dlls\Office2007.dll".
-					if (System.IO.Path.GetFileName(caminho).ToUpper() == "DLLs".ToUpper()) {
+					if (System.IO.Path.GetFileName(caminho).ToUpper() == "DLLS") {
 						caminho = System.IO.Path.GetDirectoryName(caminho);
 					}
 
@@ -459,13 +459,6 @@ namespace Garlavel {
 					groupBox.BackColor = SystemColors.Control;
 				}
 			} else if (control is AxTabControlPage) {
-				if (fAtual is TemaOffice2013) {
-					control.BackColor = Color.White;
-				} else {
-					control.BackColor = SystemColors.Control;
-				}
-
-			} else if (control is AxGroupBox) {
 				if (fAtual is TemaOffice2013) {
 					control.BackColor = Color.White;
 				} else {
