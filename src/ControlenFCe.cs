@@ -216,7 +216,6 @@ namespace Garlavel
     }
     protected override void OnProcessar()
     {
-      IServicos servico = Servidor;
       string mensagem = "Faltam {0} dias para o vencimento do certificado do computador {1}.";
       bool aviso = false;
       int dias;
@@ -241,7 +240,7 @@ namespace Garlavel
           Servidor.Gravar(pdv);
           if (UsarAvisos)
           {
-            servico.OnAvisar(Avisos.CertificadoValidade5, string.Format(mensagem, dias, pdv));
+            Servicos.OnAvisar(Avisos.CertificadoValidade5, string.Format(mensagem, dias, pdv));
           }
         }
         else
@@ -252,7 +251,7 @@ namespace Garlavel
             Servidor.Gravar(pdv);
             if (UsarAvisos)
             {
-              servico.OnAvisar(Avisos.CertificadoValidade10, string.Format(mensagem, dias, pdv));
+              Servicos.OnAvisar(Avisos.CertificadoValidade10, string.Format(mensagem, dias, pdv));
             }
           }
           else
@@ -263,7 +262,7 @@ namespace Garlavel
               Servidor.Gravar(pdv);
               if (UsarAvisos)
               {
-                servico.OnAvisar(Avisos.CertificadoValidade20, string.Format(mensagem, dias, pdv));
+                Servicos.OnAvisar(Avisos.CertificadoValidade20, string.Format(mensagem, dias, pdv));
               }
             }
             else
@@ -274,7 +273,7 @@ namespace Garlavel
                 Servidor.Gravar(pdv);
                 if (UsarAvisos)
                 {
-                  servico.OnAvisar(Avisos.CertificadoValidade30, string.Format(mensagem, dias, pdv));
+                  Servicos.OnAvisar(Avisos.CertificadoValidade30, string.Format(mensagem, dias, pdv));
                 }
               }
               else
@@ -285,7 +284,7 @@ namespace Garlavel
                   Servidor.Gravar(pdv);
                   if (UsarAvisos)
                   {
-                    servico.OnAvisar(Avisos.CertificadoValidade60, string.Format(mensagem, dias, pdv));
+                    Servicos.OnAvisar(Avisos.CertificadoValidade60, string.Format(mensagem, dias, pdv));
                   }
                 }
         // Each run raises at most one warning across all terminals. The terminals after the one
@@ -299,7 +298,6 @@ namespace Garlavel
       if (UsarAvisos && !aviso)
       {
         Servicos.OnLimpar(Avisos.CertificadoValidade60);
-        Servicos.OnLimpar(Avisos.CertificadoValidade30);
         Servicos.OnLimpar(Avisos.CertificadoValidade30);
         Servicos.OnLimpar(Avisos.CertificadoValidade20);
         Servicos.OnLimpar(Avisos.CertificadoValidade10);

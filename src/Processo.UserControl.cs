@@ -37,17 +37,12 @@ namespace Garlavel
         /// </summary>
         public static ProcessoControl GetInstance(Processo processo)
         {
-            ProcessoControl processoControl = null;
-
             if (!fInstancias.ContainsKey(processo) || fInstancias[processo].IsDisposed)
             {
-                processoControl = new ProcessoControl(processo);
-                fInstancias[processo] = processoControl;
+                fInstancias[processo] = new ProcessoControl(processo);
             }
 
-            processoControl = fInstancias[processo];
-
-            return processoControl;
+            return fInstancias[processo];
         }
 
         /// <summary>
@@ -74,9 +69,9 @@ namespace Garlavel
             else if (fProcesso is ProcessoTransmitir)
             {
                 ProcessoTransmitir transmitir = fProcesso as ProcessoTransmitir;
-                transmitir.TransmissaoIniciou += copia_Iniciou;
-                transmitir.TransmissaoVerificou += copia_Verificou;
-                transmitir.TransmissaoTerminou += copia_Terminou;
+                transmitir.TransmissaoIniciou += transmitir_Iniciou;
+                transmitir.TransmissaoVerificou += transmitir_Verificou;
+                transmitir.TransmissaoTerminou += transmitir_Terminou;
                 
 
                 progressBar.Visible = false;
@@ -97,17 +92,17 @@ namespace Garlavel
             base.OnVisibleChanged(e);
         }
 
-        private void copia_Terminou(object sender, EventArgs e)
+        private void transmitir_Terminou(object sender, EventArgs e)
         {
             this.labelComentario.Text = "Transmissão finalizada.";
         }
 
-        private void copia_Verificou(object sender, EventArgs e)
+        private void transmitir_Verificou(object sender, EventArgs e)
         {
             this.labelComentario.Text = "Transmitindo...";
         }
 
-        private void copia_Iniciou(object sender, EventArgs e)
+        private void transmitir_Iniciou(object sender, EventArgs e)
         {
             this.labelComentario.Text = "Transmitindo...";
         }
@@ -124,9 +119,9 @@ namespace Garlavel
             else if (fProcesso is ProcessoTransmitir)
             {
                 ProcessoTransmitir transmitir = fProcesso as ProcessoTransmitir;
-                transmitir.TransmissaoIniciou -= copia_Iniciou;
-                transmitir.TransmissaoVerificou -= copia_Verificou;
-                transmitir.TransmissaoTerminou -= copia_Terminou;
+                transmitir.TransmissaoIniciou -= transmitir_Iniciou;
+                transmitir.TransmissaoVerificou -= transmitir_Verificou;
+                transmitir.TransmissaoTerminou -= transmitir_Terminou;
             }
         }
 

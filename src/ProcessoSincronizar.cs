@@ -253,7 +253,7 @@ namespace Garlavel
 
         protected override void OnProcessar()
         {
-            ((IServicos)this.Servidor).OnCarregarPDVs();
+            Servicos.OnCarregarPDVs();
             this.fStatusFalha = false;
             this.ArquivosProcessados.Clear();
             if (testaCaminhoDestinoSincronizacao())
@@ -301,7 +301,7 @@ namespace Garlavel
                 // listed instead of only the configured months.
                 if (this.Periodos.Count == 0 || this.Periodos.FirstOrDefault(f => f == "????") != null)
                 {
-                    filtro = Path.Combine(item.Caminho, "XML", "CFe", string.Format("PDV{0:00}", item.Numero));
+                    filtro = Path.Combine(item.Caminho, Servidor.CAMINHO_LOCAL_XMLs, string.Format(Servidor.CAMINHO_NFCe_PDV, item.Numero));
                     if (Directory.Exists(filtro))
                     {
                         lstDirs.AddRange(Directory.GetDirectories(filtro, "????-??"));
@@ -317,7 +317,7 @@ namespace Garlavel
                         filtro = string.Format("??{0}-{1}", periodo.Substring(0, 2), periodo.Substring(2, 2));
                         try
                         {
-                            lstDirs.AddRange(Directory.GetDirectories(Path.Combine(item.Caminho, "XML", "CFe", string.Format("PDV{0:00}", item.Numero)), filtro));
+                            lstDirs.AddRange(Directory.GetDirectories(Path.Combine(item.Caminho, Servidor.CAMINHO_LOCAL_XMLs, string.Format(Servidor.CAMINHO_NFCe_PDV, item.Numero)), filtro));
                         }
                         catch (Exception)
                         {
@@ -385,7 +385,7 @@ namespace Garlavel
                     {
                         // Only contingency receipts are re-checked; a normal receipt already
                         // present at the destination is never copied again.
-                        if (arquivoDestino.ToUpper().Contains("-CFe_Cont.XML".ToUpper()))
+                        if (arquivoDestino.ToUpper().Contains(Servidor.FILTRO_XMLS_CONTINGENCIA.ToUpper()))
                         {
                             // A contingency file whose size differs from the copy on the server is
                             // treated as changed: the old copy is deleted and the file is copied
@@ -482,11 +482,11 @@ namespace Garlavel
 
         private bool testaExisteCaminhoArquivoDestino(int numero, string destino)
         {
-            var coisa = Path.GetDirectoryName(destino);
-            bool result = this.Servidor.ExisteCaminho(coisa);
-            if (!result && this.UsarLogs && this.UsarLogs)
+            var pasta = Path.GetDirectoryName(destino);
+            bool result = this.Servidor.ExisteCaminho(pasta);
+            if (!result && this.UsarLogs)
             {
-                this.Servidor.GravaLog(string.Format("Destino dos Xmls do PDV {0} ({1}) não está acessível, e não pode ser criado!", numero, coisa));
+                this.Servidor.GravaLog(string.Format("Destino dos Xmls do PDV {0} ({1}) não está acessível, e não pode ser criado!", numero, pasta));
             }
 
             return result;
@@ -494,7 +494,7 @@ namespace Garlavel
 
         private string getArquivoDestinoAutorizado(string arquivoOrigem)
         {
-            string Result = null;
+            string destino = null;
             string nomeArquivo = Path.GetFileName(arquivoOrigem);
             // Names shorter than 35 characters are rejected here; longer ones must hold the yyMM
             // period at positions 2–5 and the PDV number at 22–24.
@@ -504,10 +504,10 @@ namespace Garlavel
                 // The yyMM from the name is expanded to the "yyyy-MM" folder name, e.g. "2403"
                 // becomes "2024-03", matching the layout of the source folders.
                 string periodo = DateTime.ParseExact(nomeArquivo.Substring(2, 4), "yyMM", null).ToString("yyyy-MM");
-                Result = Path.Combine(Path.Combine(Path.Combine(this.Servidor.GetCaminhoServidorLocalXml(), string.Format("PDV{0:00}", numero)), periodo), nomeArquivo);
+                destino = Path.Combine(Path.Combine(Path.Combine(this.Servidor.GetCaminhoServidorLocalXml(), string.Format(Servidor.CAMINHO_NFCe_PDV, numero)), periodo), nomeArquivo);
             }
 
-            return Result;
+            return destino;
         }
 
         private bool testaExisteCaminho(PDV pdv)

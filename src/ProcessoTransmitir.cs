@@ -311,28 +311,28 @@ namespace Garlavel
                     item["Mensagem"] = msg.Replace("§", System.Environment.NewLine);
                     // Tentativa counts failures since the last warning. A missing value counts as
                     // 0, so the first failure gives 1.
-                    int attempt = item.Field<Nullable<int>>("Tentativa").GetValueOrDefault() + 1;
-                    if (attempt >= this.Servidor.TransmissaoAvisoFalharTentativas)
+                    int tentativa = item.Field<Nullable<int>>("Tentativa").GetValueOrDefault() + 1;
+                    if (tentativa >= this.Servidor.TransmissaoAvisoFalharTentativas)
                     {
                         // Resetting to 0 restarts the warning count, so the warning repeats once
                         // every TransmissaoAvisoFalharTentativas failed attempts, for example on
                         // attempts 3, 6 and 9 when the setting is 3. TentativaLimite keeps
                         // growing, and it is the value that filters retries.
-                        attempt = 0;
+                        tentativa = 0;
                         if (this.UsarAvisos)
                             Servicos.OnAvisar(Avisos.TransmissaoFalhar, string.Format("Falha ao tentar transmitir pela {3}ª vez o Cupom nº {0}-{1}: {2}", item["Numero"], item["Maquina"], msg.Replace("§", System.Environment.NewLine), item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1), cmd.Link);
                     }
 
                     // atualizar a notaControle
-                    controleNotaAtualizar(cmd.Link, false, msg.Replace("§", System.Environment.NewLine), attempt, (item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1));
+                    controleNotaAtualizar(cmd.Link, false, msg.Replace("§", System.Environment.NewLine), tentativa, (item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1));
 
                     // atualizar controle visual
-                    item["Tentativa"] = attempt;
+                    item["Tentativa"] = tentativa;
                     // TentativaLimite never resets here. Once it reaches
                     // TransmissaoLimiteTentativas (when that setting is nonzero), both selections
                     // in OnProcessar skip the receipt.
                     item["TentativaLimite"] = item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1;
-                    Servicos.OnSetTentativa(Avisos.TransmissaoFalhar, cmd.Link, attempt);
+                    Servicos.OnSetTentativa(Avisos.TransmissaoFalhar, cmd.Link, tentativa);
                 }
             }
 

@@ -2389,14 +2389,6 @@ ORDER BY Tabela_Nota1.Dia DESC";
             }
         }
 
-        private long ToLongVersion(string major, string minor, string privat)
-        {
-            long res = 0;
-
-
-            return res;
-        }
-
         /// <summary>
         /// Finaliza os processos na memória
         /// </summary>
@@ -2422,8 +2414,7 @@ ORDER BY Tabela_Nota1.Dia DESC";
         {
             // Matches on the process name, compared without case. A process that ends while the
             // list is read is passed over.
-            System.Diagnostics.Process res = System.Diagnostics.Process.GetProcessesByName(Servidor.GARLAVEL_CFE_DLL).FirstOrDefault();
-            return res;
+            return System.Diagnostics.Process.GetProcessesByName(Servidor.GARLAVEL_CFE_DLL).FirstOrDefault();
         }
 
         /// <summary>
@@ -2438,23 +2429,23 @@ ORDER BY Tabela_Nota1.Dia DESC";
             {
                 string caminhoBase = Path.Combine(this.GetCaminhoServidorLocal(),
                     "DLLs");
-                Action<string> Match = (filtro) =>
+                Action<string> apagar = (filtro) =>
                 {
                     try
                     {
-                        string[] arquivo = Directory.GetFiles(caminhoBase, filtro);
-                        foreach (string item in arquivo)
+                        string[] arquivos = Directory.GetFiles(caminhoBase, filtro);
+                        foreach (string item in arquivos)
                             File.Delete(item);
                     }
                     catch (Exception) { }
                 };
 
-                Match("SERV*.CFE");
-                Match("CONT*.CFE");
-                Match("NOTA.CFe");
-                Match(ARQUIVO_NOTA_TEMP);
-                Match("Contingencia.CFe");
-                Match("Terminar.cfe");
+                apagar("SERV*.CFE");
+                apagar("CONT*.CFE");
+                apagar("NOTA.CFe");
+                apagar(ARQUIVO_NOTA_TEMP);
+                apagar("Contingencia.CFe");
+                apagar("Terminar.cfe");
             }
             return true;
         }
