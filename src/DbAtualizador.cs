@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
@@ -46,19 +47,15 @@ namespace Garlavel
         {
             this.OnAtualizar();
             this.OnAntesAtualizar();
-            using (IEnumerator<DbTabelaDef> enumerator = this.Tabelas.GetEnumerator())
+            foreach (DbTabelaDef tabela in this.Tabelas)
             {
-                while (enumerator.MoveNext())
+                if (!existeTabela(tabela))
                 {
-                    DbTabelaDef current = enumerator.Current;
-                    if (!existeTabela(current))
-                    {
-                        criaTabela(current);
-                    }
-                    else
-                    {
-                        atualizaTabela(current);
-                    }
+                    criaTabela(tabela);
+                }
+                else
+                {
+                    atualizaTabela(tabela);
                 }
             }
 
@@ -94,9 +91,7 @@ namespace Garlavel
 
         private bool existeTabela(DbTabelaDef tabela)
         {
-            bool existe = false;
-            existe = this.CurrentSql.TabelaExiste(tabela.GetNome());
-            return existe;
+            return this.CurrentSql.TabelaExiste(tabela.GetNome());
         }
 
         /// <summary>
@@ -119,13 +114,13 @@ namespace Garlavel
                 if (campo.Chave == DbCampoChaves.Simples || campo.Chave == DbCampoChaves.Calculada)
                 {
                     campoChave = campo;
-                    listaCampos.Add(String.Format("{0} {1} NOT NULL", (object)campo.Nome, (object)this.CurrentSql.GetTypeName(campo.Tipo, campo.Tamanho)));
+                    listaCampos.Add(String.Format("{0} {1} NOT NULL", campo.Nome, this.CurrentSql.GetTypeName(campo.Tipo, campo.Tamanho)));
                     continue;
                 }
                 
                 if (campo.Persistir)
                 {
-                    listaCampos.Add(String.Format("{0} {1}", (object)campo.Nome, (object)this.CurrentSql.GetTypeName(campo.Tipo, campo.Tamanho)));
+                    listaCampos.Add(String.Format("{0} {1}", campo.Nome, this.CurrentSql.GetTypeName(campo.Tipo, campo.Tamanho)));
                 }
             }
             if (campoChave != null)
@@ -154,9 +149,7 @@ namespace Garlavel
                 // IDENTITY. Other databases always get one when a key field exists.
                 if (this.CurrentSql.Tipo == Tipos.SQLServer)
                 {
-                    // Each match maps to "", so FirstOrDefault returns null only when nothing
-                    // matched.
-                    if(System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.Select(System.Linq.Enumerable.Where(listaCampos, item => item.Contains("IDENTITY")), item => "")) == null)
+                    if(!listaCampos.Any(item => item.Contains("IDENTITY")))
                         listaCampos.Add(string.Format("CONSTRAINT {0} PRIMARY KEY ({1})", constraintName, campoChave.Nome));               
                 }
                 else

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using System.Linq.Expressions;
+using System.Linq;
 using System.Reflection;
 
 namespace Garlavel
@@ -39,7 +39,7 @@ namespace Garlavel
                 {
                     if (DbChaveSimplesAttribute.IsDefined(info))
                     {
-                        DbChaveSimplesAttribute chaveAttribute = System.Linq.Enumerable.FirstOrDefault(info.GetCustomAttributes(typeof(DbChaveSimplesAttribute), true)) as DbChaveSimplesAttribute;
+                        DbChaveSimplesAttribute chaveAttribute = info.GetCustomAttributes(typeof(DbChaveSimplesAttribute), true).FirstOrDefault() as DbChaveSimplesAttribute;
                         if (chaveAttribute == null || !chaveAttribute.AutoIncrement)
                             break;
                         chave = info;

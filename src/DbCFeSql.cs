@@ -48,8 +48,7 @@ WHERE Link = @Link AND StatusPedido <> @StatusPedido AND ID_Unidade_Negocio = @I
             using (DbSql db = new DbSql())
             {
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
-                int statusPedido = db.IntStatusPedido_Cancelado;
-                parameters["StatusPedido"] = statusPedido;
+                parameters["StatusPedido"] = db.IntStatusPedido_Cancelado;
                 parameters["ID_Unidade_Negocio"] = idUnidadeNeg;
                 parameters["Link"] = link;
 
@@ -147,9 +146,7 @@ WHERE Link = @Link AND StatusPedido <> @StatusPedido AND ID_Unidade_Negocio = @I
 
             using (DbSql db = new DbSql())
             {
-                Dictionary<string, object> parameters = new Dictionary<string, object>();
-
-                int resultDados = db.ExecuteNonQuery(script, parameters);
+                int resultDados = db.ExecuteNonQuery(script);
                 return resultDados.ToString();
             }
         }

@@ -14,13 +14,13 @@ namespace Garlavel
 
 		public bool Execute(string sql, string arquivo = ARQUIVO_ASP_PADRAO)
 		{
-			string Url = string.Format(URL, arquivo, CriptografiaUtil.Criptografar(sql, CRIPTOGRAFIA_CHAVE), gerarControlador(sql).ToString());
+			string url = string.Format(URL, arquivo, CriptografiaUtil.Criptografar(sql, CRIPTOGRAFIA_CHAVE), gerarControlador(sql).ToString());
 
 			bool result = false;
 			try
 			{
 				var doc = new XmlDocument();
-				using (XmlReader reader = XmlReader.Create(Url, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
+				using (XmlReader reader = XmlReader.Create(url, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
 				{
 					doc.Load(reader);
 				}
@@ -36,13 +36,13 @@ namespace Garlavel
 
 		public DataTable Fill(string sql, string arquivo = ARQUIVO_ASP_PADRAO)
 		{
-			string Url = string.Format(URL, arquivo, CriptografiaUtil.Criptografar(sql, CRIPTOGRAFIA_CHAVE), gerarControlador(sql).ToString());
+			string url = string.Format(URL, arquivo, CriptografiaUtil.Criptografar(sql, CRIPTOGRAFIA_CHAVE), gerarControlador(sql).ToString());
 
 			XmlDocument doc = null;
 			try
 			{
 				doc = new XmlDocument();
-				using (XmlReader reader = XmlReader.Create(Url, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
+				using (XmlReader reader = XmlReader.Create(url, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore }))
 				{
 					doc.Load(reader);
 				}
@@ -63,10 +63,10 @@ namespace Garlavel
 					{
 						ds.ReadXml(tr, System.Data.XmlReadMode.InferSchema);
 						retorno = new DataTable("Resultado");
-						foreach (System.Data.DataRow Atributo in ds.Tables["AttributeType"].Rows)
+						foreach (System.Data.DataRow atributo in ds.Tables["AttributeType"].Rows)
 						{
 							System.Type tipo = null;
-							var tipos = Atributo.GetChildRows("AttributeType_datatype");
+							var tipos = atributo.GetChildRows("AttributeType_datatype");
 							if (tipos.Length > 0)
 							{
 								switch (tipos[0]["type"].ToString().ToLower())
@@ -81,22 +81,22 @@ namespace Garlavel
 								}
 							}
 
-							retorno.Columns.Add(Atributo["name"].ToString(), tipo);
+							retorno.Columns.Add(atributo["name"].ToString(), tipo);
 						}
 
 						if (ds.Tables.Contains("row"))
 						{
-							foreach (System.Data.DataRow ItemDs in ds.Tables["row"].Rows)
+							foreach (System.Data.DataRow itemDs in ds.Tables["row"].Rows)
 							{
-								System.Data.DataRow ItemRt = retorno.NewRow();
-								foreach (DataColumn Coluna in ItemDs.Table.Columns)
+								System.Data.DataRow itemRt = retorno.NewRow();
+								foreach (DataColumn coluna in itemDs.Table.Columns)
 								{
-									if (retorno.Columns.Contains(Coluna.ColumnName))
+									if (retorno.Columns.Contains(coluna.ColumnName))
 									{
-										ItemRt[Coluna.ColumnName] = ItemDs[Coluna.ColumnName];
+										itemRt[coluna.ColumnName] = itemDs[coluna.ColumnName];
 									}
 								}
-								retorno.Rows.Add(ItemRt);
+								retorno.Rows.Add(itemRt);
 							}
 						}
 

@@ -39,10 +39,10 @@ namespace Garlavel
         public static int GetTamanho(PropertyInfo info)
         {
             int result = -1;
-            var x = (DbTamanhoAttribute)Attribute.GetCustomAttribute(info, typeof(DbTamanhoAttribute));
-            if (x != null)
+            var atributo = (DbTamanhoAttribute)Attribute.GetCustomAttribute(info, typeof(DbTamanhoAttribute));
+            if (atributo != null)
             {
-                result = x.Tamanho;
+                result = atributo.Tamanho;
             }
             return result;
         }

@@ -10,7 +10,7 @@ namespace Garlavel
     /// </summary>
     public partial class DbCFeSql
     {
-        public DataTable ExportaXml_ConsultaNotasParaRelatorio(DateTime perirodoInicial, DateTime periodoFinal, int[] maquinas)
+        public DataTable ExportaXml_ConsultaNotasParaRelatorio(DateTime periodoInicial, DateTime periodoFinal, int[] maquinas)
         {
             DataTable retorno = null;
 
@@ -20,7 +20,7 @@ namespace Garlavel
             {
                 // Turns the terminal numbers into an IN list, e.g. {1, 2, 5} -> "1, 2, 5".
                 string maquinasSql = string.Join(", ", Array.ConvertAll(maquinas, maquina => maquina.ToString()));
-                sql = string.Format(sql, db.Con_DataHora(perirodoInicial, false, false), db.Con_DataHora(periodoFinal, true, true), maquinasSql, db.IdUnidadeAtual);
+                sql = string.Format(sql, db.Con_DataHora(periodoInicial, false, false), db.Con_DataHora(periodoFinal, true, true), maquinasSql, db.IdUnidadeAtual);
 
                 retorno = db.Fill(sql);
             }
