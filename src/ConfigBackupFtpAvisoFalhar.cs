@@ -57,13 +57,13 @@ namespace Garlavel
             {
                 // The stored value is a comma-separated list of codes, the same format OnGravar
                 // writes, for example "3,7", which becomes "Codigo IN(3,7)".
-                var fs = fUsuarios.Select(String.Format("Codigo IN({0})", Servidor.FtpBackupAvisoFalharMensagemDestinatarios));
-                foreach (var f in fs)
-                    fSelecionados.Rows.Add(f.ItemArray);
+                var linhas = fUsuarios.Select(String.Format("Codigo IN({0})", Servidor.FtpBackupAvisoFalharMensagemDestinatarios));
+                foreach (var linha in linhas)
+                    fSelecionados.Rows.Add(linha.ItemArray);
                 atualizarMensagemDestinatarios();
             }
 
-            ataulizarCampos();
+            atualizarCampos();
             // This is set only after every control has been filled in. Otherwise the TextChanged
             // and CheckedChanged events raised above would mark the settings as modified while
             // they are still loading.
@@ -102,9 +102,9 @@ namespace Garlavel
                 // Addresses are checked only when none of the earlier errors were found.
                 if (Erros.Count == 0)
                 {
-                    var emaisInvalidos = retornaEmailsInvalidos(textEmailDestinatarios.Text);
-                    if (emaisInvalidos.Length > 0)
-                        Erros.Add(string.Format("Os endereços de e-mail ({0}) são inválidos.", string.Join(", ", emaisInvalidos)));
+                    var emailsInvalidos = retornaEmailsInvalidos(textEmailDestinatarios.Text);
+                    if (emailsInvalidos.Length > 0)
+                        Erros.Add(string.Format("Os endereços de e-mail ({0}) são inválidos.", string.Join(", ", emailsInvalidos)));
                 }
             }
             if(checkMensagem.Checked)
@@ -143,13 +143,13 @@ namespace Garlavel
             if (idUsuarios.Length > 0)
                 filtro = string.Format("NOT Codigo IN({0})", string.Join(",", idUsuarios));
 
-            DataView p = comboUsuarios.DataSource as DataView;
-            p.RowFilter = filtro;
+            DataView view = comboUsuarios.DataSource as DataView;
+            view.RowFilter = filtro;
             // Changing the filter can leave an item selected, so the selection is cleared here.
             comboUsuarios.SelectedItem = null;
         }
 
-        private void ataulizarCampos()
+        private void atualizarCampos()
         {
             textEmailDestinatarios.Enabled = checkEmail.Checked;
             comboUsuarios.Enabled = listUsuarios.Enabled = picAdiciona.Enabled = picRemove.Enabled = checkMensagem.Checked;
@@ -157,7 +157,7 @@ namespace Garlavel
 
         private void check_CheckedChanged(object sender, EventArgs e)
         {
-            ataulizarCampos();
+            atualizarCampos();
             ControlEdit_TextChanged(sender, e);
         }
 
@@ -171,13 +171,13 @@ namespace Garlavel
         {
             if (comboUsuarios.SelectedItem != null)
             {
-                var r = comboUsuarios.SelectedItem as DataRowView;
-                if (r != null)
+                var usuario = comboUsuarios.SelectedItem as DataRowView;
+                if (usuario != null)
                 {
                     // Adding a user who is already in the list only shows a notice.
-                    if (fSelecionados.Select(String.Format("Codigo = {0}", r["Codigo"])).Length == 0)
+                    if (fSelecionados.Select(String.Format("Codigo = {0}", usuario["Codigo"])).Length == 0)
                     {
-                        fSelecionados.Rows.Add(r.Row.ItemArray);
+                        fSelecionados.Rows.Add(usuario.Row.ItemArray);
                         comboUsuarios.SelectedItem = null;
                         atualizarMensagemDestinatarios();
                         // Adding or removing rows raises no TextChanged event, so the change is

@@ -83,7 +83,7 @@ namespace Garlavel
 				atualizarMensagemDestinatarios();
 			}
 
-			ataulizarCampos();
+			atualizarCampos();
 			// Set last so that control changes made while loading don't report the settings as
 			// modified.
 			fHabilitarGravacao = true;
@@ -175,7 +175,7 @@ namespace Garlavel
 			comboUsuarios.SelectedItem = null;
 		}
 
-		private void ataulizarCampos()
+		private void atualizarCampos()
 		{
 			textEmailDestinatarios.Enabled = checkEmail.Checked;
 			comboUsuarios.Enabled = listUsuarios.Enabled = picAdiciona.Enabled = picRemove.Enabled = checkMensagem.Checked;
@@ -183,7 +183,7 @@ namespace Garlavel
 		
 		private void check_CheckedChanged(object sender, EventArgs e)
 		{
-			ataulizarCampos();
+			atualizarCampos();
 			ControlEdit_TextChanged(sender, e);
 		}
 		

@@ -50,19 +50,19 @@ namespace Garlavel
         /// <summary>
         /// An ID with no check node, or one that belongs to another node type, is ignored.
         /// </summary>
-        public void SetCheked(int config, bool checkedVaue)
+        public void SetChecked(int config, bool checkedValue)
         {
             ConfigNodeCheck node = nodes.Where(item => item.ID == config && item is ConfigNodeCheck).FirstOrDefault() as ConfigNodeCheck;
             if (node != null)
             {
-                node.SetChecked(checkedVaue);
+                node.SetChecked(checkedValue);
             }
         }
 
         /// <summary>
         /// Returns false both for an unchecked node and for an ID with no check node.
         /// </summary>
-        public bool GetCheked(int config)
+        public bool GetChecked(int config)
         {
             ConfigNodeCheck node = nodes.Where(item => item.ID == config && item is ConfigNodeCheck).FirstOrDefault() as ConfigNodeCheck;
             return node != null && node.Checked;
@@ -70,29 +70,17 @@ namespace Garlavel
 
         public ConfigNodePainel GetPainelNode(int config)
         {
-            ConfigNodePainel node = nodes.Where(item => item.ID == config && item is ConfigNodePainel).FirstOrDefault() as ConfigNodePainel;
-            if (node != null)
-                return node;
-            else
-                return null;
+            return nodes.Where(item => item.ID == config && item is ConfigNodePainel).FirstOrDefault() as ConfigNodePainel;
         }
 
-        public ConfigNodeCheck GetChekedNode(int config)
+        public ConfigNodeCheck GetCheckedNode(int config)
         {
-            ConfigNodeCheck node = nodes.Where(item => item.ID == config && item is ConfigNodeCheck).FirstOrDefault() as ConfigNodeCheck;
-            if (node != null)
-                return node;
-            else
-                return null;
+            return nodes.Where(item => item.ID == config && item is ConfigNodeCheck).FirstOrDefault() as ConfigNodeCheck;
         }
 
         public ConfigNode GetNode(int config)
         {
-            ConfigNode node = nodes.Where(item => item.ID == config).Select(item => item).FirstOrDefault();
-            if (node != null)
-                return node;
-            else
-                return null;
+            return nodes.Where(item => item.ID == config).FirstOrDefault();
         }
 
         /// <summary>
@@ -117,7 +105,7 @@ namespace Garlavel
                     {
                         if (id != item)
                         {
-                            SetCheked(item, false);
+                            SetChecked(item, false);
                         }
                     }
                 }

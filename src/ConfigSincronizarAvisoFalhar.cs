@@ -79,7 +79,7 @@ namespace Garlavel
 				atualizarMensagemDestinatarios();
 			}
 
-			ataulizarCampos();
+			atualizarCampos();
 			fHabilitarGravacao = true;
 		}
 
@@ -164,7 +164,7 @@ namespace Garlavel
 			comboUsuarios.SelectedItem = null;
 		}
 
-		private void ataulizarCampos()
+		private void atualizarCampos()
 		{
 			textEmailDestinatarios.Enabled = checkEmail.Checked;
 			comboUsuarios.Enabled = listUsuarios.Enabled = picAdiciona.Enabled = 
@@ -176,7 +176,7 @@ namespace Garlavel
         /// </summary>
         private void check_CheckedChanged(object sender, EventArgs e)
         {
-            ataulizarCampos();
+            atualizarCampos();
             ControlEdit_TextChanged(sender, e);
         }
 

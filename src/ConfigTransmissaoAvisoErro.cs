@@ -62,7 +62,7 @@ namespace Garlavel
 				atualizarMensagemDestinatarios();
 			}
 
-			ataulizarCampos();
+			atualizarCampos();
 
 			// Turned on only after all controls are filled, so the change events raised while
 			// loading do not mark the settings as modified.
@@ -130,7 +130,7 @@ namespace Garlavel
 			usuarios.RowFilter = filtro;
 			comboUsuarios.SelectedItem = null;
 		}
-		private void ataulizarCampos()
+		private void atualizarCampos()
 		{
 			textEmailDestinatarios.Enabled = checkEmail.Checked;
             // The user controls are enabled only while messages are turned on.
@@ -138,7 +138,7 @@ namespace Garlavel
 		}
 		private void check_CheckedChanged(object sender, EventArgs e)
 		{
-			ataulizarCampos();
+			atualizarCampos();
 			ControlEdit_TextChanged(sender, e);
 		}
 		private void textEmailDestinatarios_Validated(object sender, EventArgs e)

@@ -70,7 +70,7 @@ namespace Garlavel
 				atualizarMensagemDestinatarios ();
 			}
 			
-			ataulizarCampos();
+			atualizarCampos();
 
 			// ControlEdit_TextChanged reports changes only once this is true, and it becomes true
 			// only after the controls above are filled.
@@ -169,7 +169,7 @@ namespace Garlavel
 			comboUsuarios.SelectedItem = null;
 		}
 
-		void ataulizarCampos ()
+		void atualizarCampos ()
 		{
 			textEmailDestinatarios.Enabled = checkEmail.Checked;
 			// The user controls work only while message alerts are on.
@@ -178,7 +178,7 @@ namespace Garlavel
 
 		void check_CheckedChanged(object sender, EventArgs e)
 		{
-			ataulizarCampos();
+			atualizarCampos();
 			// Toggling a channel also counts as a change to the settings.
 			ControlEdit_TextChanged(sender, e);
 		}

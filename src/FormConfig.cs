@@ -116,7 +116,7 @@ namespace Garlavel
 
             treeConfig.Nodes.AddRange(new TreeNode[] { geral, sincronizar, transmissao, backup, certificado, avisos });
             foreach (KeyValuePair<int, string> item in fChaves)
-                fNos.SetCheked(item.Key, (bool)typeof(Servidor).GetProperty(item.Value).GetValue(fServidor, null));
+                fNos.SetChecked(item.Key, (bool)typeof(Servidor).GetProperty(item.Value).GetValue(fServidor, null));
             fNos.Update();
             treeConfig.ExpandAll();
             treeConfig.SelectedNode = geral;
@@ -205,7 +205,7 @@ namespace Garlavel
             foreach (ConfigEditor editor in paginasVisiveis())
                 editor.Gravar();
             foreach (KeyValuePair<int, string> item in fChaves)
-                typeof(Servidor).GetProperty(item.Value).SetValue(fServidor, fNos.GetCheked(item.Key), null);
+                typeof(Servidor).GetProperty(item.Value).SetValue(fServidor, fNos.GetChecked(item.Key), null);
             fServidor.Gravar();
             DialogResult = DialogResult.OK;
             Close();

@@ -54,46 +54,46 @@ namespace Garlavel {
         }
       }
       fPeriodos.Sort();
-      var s = fPeriodos.FirstOrDefault();
-      if (!string.IsNullOrEmpty(s)) {
-        textInicio.Text = DateTime.ParseExact(s + "01", "yyMMdd", null).ToString("MM/yyyy");
+      var periodo = fPeriodos.FirstOrDefault();
+      if (!string.IsNullOrEmpty(periodo)) {
+        textInicio.Text = DateTime.ParseExact(periodo + "01", "yyMMdd", null).ToString("MM/yyyy");
       }
-      s = fPeriodos.LastOrDefault();
-      if (!string.IsNullOrEmpty(s)) {
-        textFinal.Text = DateTime.ParseExact(s + "01", "yyMMdd", null).ToString("MM/yyyy");
+      periodo = fPeriodos.LastOrDefault();
+      if (!string.IsNullOrEmpty(periodo)) {
+        textFinal.Text = DateTime.ParseExact(periodo + "01", "yyMMdd", null).ToString("MM/yyyy");
       }
     }
 
     public bool PodeConfirmar() {
       Control focar = null;
-      String s = null;
-      if (s == null && listPDV.CheckedItems.Count == 0) {
-        s = "Nenhum PDV selecionado!";
+      String mensagem = null;
+      if (mensagem == null && listPDV.CheckedItems.Count == 0) {
+        mensagem = "Nenhum PDV selecionado!";
         focar = listPDV;
       }
-      if (s == null && !periodoValido(textInicio.Text)) {
-        s = "Período inicial inválido!";
+      if (mensagem == null && !periodoValido(textInicio.Text)) {
+        mensagem = "Período inicial inválido!";
         focar = textInicio;
       }
-      if (s == null && !periodoValido(textFinal.Text)) {
-        s = "Período final inválido!";
+      if (mensagem == null && !periodoValido(textFinal.Text)) {
+        mensagem = "Período final inválido!";
         focar = textFinal;
       }
       // A final month earlier than the start month is not rejected. The two fields are swapped and
       // confirmation still succeeds.
-      if (s == null && DateTime.ParseExact("01/" + textFinal.Text, "dd/MM/yyyy", null) < DateTime.ParseExact("01/" + textInicio.Text, "dd/MM/yyyy", null)) {
-        var x = textFinal.Text;
+      if (mensagem == null && DateTime.ParseExact("01/" + textFinal.Text, "dd/MM/yyyy", null) < DateTime.ParseExact("01/" + textInicio.Text, "dd/MM/yyyy", null)) {
+        var final = textFinal.Text;
         textFinal.Text = textInicio.Text;
-        textInicio.Text = x;
+        textInicio.Text = final;
       }
-      if (!String.IsNullOrEmpty(s)) {
-        MessageBox.Show(s, "Controle CF-e", MessageBoxButtons.OK, MessageBoxIcon.Information);
+      if (!String.IsNullOrEmpty(mensagem)) {
+        MessageBox.Show(mensagem, "Controle CF-e", MessageBoxButtons.OK, MessageBoxIcon.Information);
       }
       if (focar != null) {
         focar.Focus();
       }
       // True only when no check set a message.
-      return s == null;
+      return mensagem == null;
     }
 
     public void Confirmar() {
@@ -102,12 +102,12 @@ namespace Garlavel {
       foreach (PDV pdv in listPDV.CheckedItems) {
         fListaPDVs.Add(pdv.Numero);
       }
-      var d1 = textInicio.Value;
-      var d2 = textFinal.Value;
+      var inicio = textInicio.Value;
+      var fim = textFinal.Value;
       // Both ends are included, one entry per month. For example, 11/2023 to 02/2024 gives 2311,
       // 2312, 2401 and 2402.
-      for (var d = d1; d <= d2; d = d.AddMonths(1)) {
-        fPeriodos.Add(d.ToString("yyMM"));
+      for (var mes = inicio; mes <= fim; mes = mes.AddMonths(1)) {
+        fPeriodos.Add(mes.ToString("yyMM"));
       }
     }
 
@@ -119,8 +119,8 @@ namespace Garlavel {
     /// The text must be "MM/yyyy". Day 01 is prefixed so the exact format parses.
     /// </summary>
     private bool periodoValido(String text) {
-      DateTime _temp;
-      return DateTime.TryParseExact("01/" + text, "dd/MM/yyyy", null, DateTimeStyles.AssumeLocal, out _temp);
+      DateTime data;
+      return DateTime.TryParseExact("01/" + text, "dd/MM/yyyy", null, DateTimeStyles.AssumeLocal, out data);
     }
 
     /// <summary>

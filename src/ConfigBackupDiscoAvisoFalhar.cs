@@ -58,7 +58,7 @@ namespace Garlavel
                 }
                 atualizarMensagemDestinatarios(); //atualiza campo da combo
             }
-            ataulizarCampos();
+            atualizarCampos();
             // Enabled last so that filling the controls does not call OnModificou.
             fHabilitarGravacao = true;
         }
@@ -135,13 +135,13 @@ namespace Garlavel
             if (lista.Length > 0)
                 filtro = string.Format("NOT Codigo IN({0})", string.Join(",", lista));
 
-            var t = comboUsuarios.DataSource as DataView;
-            t.RowFilter = filtro;
+            var view = comboUsuarios.DataSource as DataView;
+            view.RowFilter = filtro;
 
             comboUsuarios.SelectedItem = null; //limpa campo da combo
         }
 
-        private void ataulizarCampos()
+        private void atualizarCampos()
         {
             textEmailDestinatarios.Enabled = checkEmail.Checked;
             // The e-mail field and the recipient controls are enabled only while their channel is
@@ -155,7 +155,7 @@ namespace Garlavel
 
         private void check_CheckedChanged(object sender, EventArgs e)
         {
-            ataulizarCampos();
+            atualizarCampos();
             ControlEdit_TextChanged(sender, e);
         }
 
@@ -168,13 +168,13 @@ namespace Garlavel
         {
             if (comboUsuarios.SelectedItem != null)
             {
-                DataRowView t = comboUsuarios.SelectedItem as DataRowView;
-                if (t != null)
+                DataRowView usuario = comboUsuarios.SelectedItem as DataRowView;
+                if (usuario != null)
                 {
                     // Adds each user only once; a repeat shows a notice instead.
-                    if (fSelecionados.Select(string.Format("Codigo = {0}", t["Codigo"])).Length == 0)
+                    if (fSelecionados.Select(string.Format("Codigo = {0}", usuario["Codigo"])).Length == 0)
                     {
-                        fSelecionados.Rows.Add(t.Row.ItemArray);
+                        fSelecionados.Rows.Add(usuario.Row.ItemArray);
                         comboUsuarios.SelectedItem = null; //limpa campo da combo
                         atualizarMensagemDestinatarios();
                         // Adding a row raises no TextChanged, so the change is flagged here.
