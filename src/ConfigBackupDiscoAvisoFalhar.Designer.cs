@@ -41,7 +41,7 @@ namespace Garlavel
             this.checkEmail = new System.Windows.Forms.CheckBox();
             this.checkTela = new System.Windows.Forms.CheckBox();
             this.label16 = new System.Windows.Forms.Label();
-            this.textTentativas = new Garlavel.Controls.InteitoEdit();
+            this.textTentativas = new Garlavel.Controls.InteiroEdit();
             this.groupBase.SuspendLayout();
             this.groupBox4.SuspendLayout();
             this.groupBox7.SuspendLayout();
@@ -241,7 +241,7 @@ namespace Garlavel
         private System.Windows.Forms.CheckBox checkEmail;
         private System.Windows.Forms.CheckBox checkTela;
         private System.Windows.Forms.Label label16;
-        private Controls.InteitoEdit textTentativas;
+        private Controls.InteiroEdit textTentativas;
         private System.Windows.Forms.ComboBox comboUsuarios;
         private System.Windows.Forms.ListBox listUsuarios;
         private Controls.PictureButton picRemove;

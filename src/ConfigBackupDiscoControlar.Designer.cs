@@ -33,7 +33,7 @@ namespace Garlavel
             this.botaoPasta = new System.Windows.Forms.PictureBox();
             this.label5 = new System.Windows.Forms.Label();
             this.textCaminho = new System.Windows.Forms.TextBox();
-            this.textXHoras = new Garlavel.Controls.InteitoEdit();
+            this.textXHoras = new Garlavel.Controls.InteiroEdit();
             this.label8 = new System.Windows.Forms.Label();
             this.label9 = new System.Windows.Forms.Label();
             this.groupBase.SuspendLayout();
@@ -141,7 +141,7 @@ namespace Garlavel
         private System.Windows.Forms.PictureBox botaoPasta;
         private System.Windows.Forms.Label label5;
         private System.Windows.Forms.TextBox textCaminho;
-        private Controls.InteitoEdit textXHoras;
+        private Controls.InteiroEdit textXHoras;
         private System.Windows.Forms.Label label8;
         private System.Windows.Forms.Label label9;
     }

@@ -23,7 +23,7 @@ namespace Garlavel
 		private TextBox textUsuario;
 		private TextBox textSenha;
 		private TextBox textCaminho;
-		private Garlavel.Controls.InteitoEdit textXHoras;
+		private Garlavel.Controls.InteiroEdit textXHoras;
 		private CheckBox checkModoPassivo;
 
 		public ConfigBackupFtpControlar()
@@ -96,7 +96,7 @@ namespace Garlavel
 			this.label4 = new Label();
 			this.label5 = new Label();
 			this.label6 = new Label();
-			this.textXHoras = new Garlavel.Controls.InteitoEdit();
+			this.textXHoras = new Garlavel.Controls.InteiroEdit();
 			this.textHost = new TextBox();
 			this.textUsuario = new TextBox();
 			this.textSenha = new TextBox();

@@ -23,7 +23,7 @@ namespace Garlavel
         private System.Windows.Forms.CheckBox checkEmail;
         private System.Windows.Forms.CheckBox checkTela;
         private System.Windows.Forms.Label label2;
-        private Garlavel.Controls.InteitoEdit textTentativas;
+        private Garlavel.Controls.InteiroEdit textTentativas;
         private Garlavel.Controls.PictureButton picRemove;
         private Garlavel.Controls.PictureButton picAdiciona;
         private System.Windows.Forms.ListBox listUsuarios;
@@ -265,7 +265,7 @@ namespace Garlavel
             this.checkEmail = new System.Windows.Forms.CheckBox();
             this.checkTela = new System.Windows.Forms.CheckBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.textTentativas = new Garlavel.Controls.InteitoEdit();
+            this.textTentativas = new Garlavel.Controls.InteiroEdit();
             this.groupBase.SuspendLayout();
             this.groupBox5.SuspendLayout();
             this.groupBox6.SuspendLayout();

@@ -15,7 +15,7 @@ namespace Garlavel
 		private GroupBox groupBase;
 		private Label label4;
 		private Label label3;
-		private Garlavel.Controls.InteitoEdit textXMinutos;
+		private Garlavel.Controls.InteiroEdit textXMinutos;
 
 		public ConfigSincronizarIntervaloXMinutos()
 		{
@@ -62,7 +62,7 @@ namespace Garlavel
 			this.groupBase = new GroupBox();
 			this.label4 = new Label();
 			this.label3 = new Label();
-			this.textXMinutos = new Garlavel.Controls.InteitoEdit();
+			this.textXMinutos = new Garlavel.Controls.InteiroEdit();
 			this.groupBase.SuspendLayout();
 			this.SuspendLayout();
 			// 

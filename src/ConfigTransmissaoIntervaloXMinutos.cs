@@ -13,7 +13,7 @@ namespace Garlavel
 
 		private System.ComponentModel.IContainer components = null;
 		private GroupBox groupBase;
-		private Garlavel.Controls.InteitoEdit textXMinutos;
+		private Garlavel.Controls.InteiroEdit textXMinutos;
 		private Label label7;
 		private Label label6;
 
@@ -60,7 +60,7 @@ namespace Garlavel
 		private void InitializeComponent()
 		{
 			this.groupBase = new GroupBox();
-			this.textXMinutos = new Garlavel.Controls.InteitoEdit();
+			this.textXMinutos = new Garlavel.Controls.InteiroEdit();
 			this.label7 = new Label();
 			this.label6 = new Label();
 			this.groupBase.SuspendLayout();

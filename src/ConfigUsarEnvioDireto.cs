@@ -24,7 +24,7 @@ namespace Garlavel
         private System.Windows.Forms.TextBox textSenha;
         private System.Windows.Forms.TextBox textUsuario;
         private System.Windows.Forms.TextBox textHost;
-        private InteitoEdit textPorta;
+        private InteiroEdit textPorta;
         private AxXtremeSuiteControls.AxPushButton botaoTestar;
 
 		public ConfigUsarEnvioDireto()
@@ -147,7 +147,7 @@ namespace Garlavel
             this.textSenha = new System.Windows.Forms.TextBox();
             this.textUsuario = new System.Windows.Forms.TextBox();
             this.textHost = new System.Windows.Forms.TextBox();
-            this.textPorta = new Garlavel.Controls.InteitoEdit();
+            this.textPorta = new Garlavel.Controls.InteiroEdit();
             this.groupBase.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.botaoTestar)).BeginInit();
             this.SuspendLayout();

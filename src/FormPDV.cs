@@ -26,7 +26,7 @@ namespace Garlavel
         private Label label2;
         private Label label3;
         private Label label4;
-        private InteitoEdit textNumero;
+        private InteiroEdit textNumero;
         private TextoEdit textNome;
         private TextoEdit textCaminho;
         private DateTimePicker dataValidade;
@@ -135,7 +135,7 @@ namespace Garlavel
             this.label2 = rotulo("Nome", 214, 34);
             this.label3 = rotulo("Caminho", 214, 60);
             this.label4 = rotulo("Certificado", 214, 86);
-            this.textNumero = new InteitoEdit();
+            this.textNumero = new InteiroEdit();
             this.textNome = new TextoEdit();
             this.textCaminho = new TextoEdit();
             this.dataValidade = new DateTimePicker();

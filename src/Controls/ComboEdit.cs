@@ -20,7 +20,7 @@ namespace Garlavel.Controls
         private string fDataField;
         private String fFiltro = "";
         private Timer fTimer;
-        private Label tmpDisable;
+        private Label labelDesabilitado;
         #endregion
 
         [Category("Data")]
@@ -41,40 +41,40 @@ namespace Garlavel.Controls
 
             // A label laid over the text area shows the current text while the control is
             // disabled, in place of the greyed-out combo text.
-            tmpDisable = new Label();
-            tmpDisable.AutoSize = false;
-            tmpDisable.ResetText();
-            tmpDisable.BackColor = this.BackColor;
-            tmpDisable.Visible = false;
-            tmpDisable.TextAlign = ContentAlignment.MiddleLeft;
-            this.Controls.Add(tmpDisable);
+            labelDesabilitado = new Label();
+            labelDesabilitado.AutoSize = false;
+            labelDesabilitado.ResetText();
+            labelDesabilitado.BackColor = this.BackColor;
+            labelDesabilitado.Visible = false;
+            labelDesabilitado.TextAlign = ContentAlignment.MiddleLeft;
+            this.Controls.Add(labelDesabilitado);
         }
 
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
 
-            tmpDisable.Location = new Point(2, 2);
+            labelDesabilitado.Location = new Point(2, 2);
 
             // Only resized when the combo is taller than 4 and wider than 21; the 21 pixels leave
             // the dropdown button uncovered.
             if (this.Height > 4)
-                tmpDisable.Height = this.Height - 4;
+                labelDesabilitado.Height = this.Height - 4;
 
             if (this.Width > 21)
-                tmpDisable.Width = this.Width - 21;
+                labelDesabilitado.Width = this.Width - 21;
         }
 
         protected override void OnEnabledChanged(EventArgs e)
         {
             base.OnEnabledChanged(e);
-            tmpDisable.Visible = !this.Enabled;
+            labelDesabilitado.Visible = !this.Enabled;
         }
 
         protected override void OnTextChanged(EventArgs e)
         {
             base.OnTextChanged(e);
-            tmpDisable.Text = this.Text;
+            labelDesabilitado.Text = this.Text;
         }
 
         void fTimer_Tick(object sender, EventArgs e)

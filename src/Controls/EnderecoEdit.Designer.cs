@@ -34,7 +34,7 @@ namespace Garlavel.Controls
             this.textEndereco = new TextoEdit();
             this.textComplemento = new TextoEdit();
             this.textCidade = new TextoEdit();
-            this.textIBGE = new InteitoEdit();
+            this.textIBGE = new InteiroEdit();
             this.comboUF = new ComboEdit();
             this.textBairro = new TextoEdit();
             this.textNumero = new TextoEdit();
@@ -298,7 +298,7 @@ namespace Garlavel.Controls
         #endregion
 
         private TextoEdit textCidade;
-        private InteitoEdit textIBGE;
+        private InteiroEdit textIBGE;
         private ComboEdit comboUF;
         private System.Windows.Forms.Label label7;
         private System.Windows.Forms.Label label4;

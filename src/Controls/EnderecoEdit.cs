@@ -403,28 +403,27 @@ ORDER BY Tabela_Ruas.Nome";
                                 rua = dtCEP.Rows[0]["Rua"].ToString().Trim();
                                 var tipoLogradouro = dtCEP.Rows[0]["TIPO_LOGRADOURO"].ToString();
                                 var abreviatura = dtCEP.Rows[0]["ABREVIATURA"].ToString();
-                                // The 50 matches QuantidadeCaracteres_Endereco. For example, a
-                                // 7-character type plus a 43-character street plus a space is 51,
-                                // so the abbreviation is tried instead: 2 + 43 + 1 = 46.
+                                // For example, a 7-character type plus a 43-character street plus a
+                                // space is 51, so the abbreviation is tried instead: 2 + 43 + 1 = 46.
                                 if (!string.IsNullOrEmpty(tipoLogradouro) &&
-                                    (tipoLogradouro.Length + rua.Length + 1) <= 50)
+                                    (tipoLogradouro.Length + rua.Length + 1) <= QuantidadeCaracteres_Endereco)
                                 {
                                     rua = tipoLogradouro + " " + rua;
                                 }
                                 else
                                 {
                                     if (!string.IsNullOrEmpty(abreviatura) &&
-                                        (abreviatura.Length + rua.Length + 1) <= 50)
+                                        (abreviatura.Length + rua.Length + 1) <= QuantidadeCaracteres_Endereco)
                                     {
                                         rua = abreviatura + " " + rua;
                                     }
                                 }
                                 // The type and abbreviation come from the table untrimmed, so trim
-                                // again. Cut to 50 for a street that is already too long on its
-                                // own.
+                                // again. Cut to the limit for a street that is already too long on
+                                // its own.
                                 rua = rua.Trim();
-                                if (rua.Length > 50)
-                                    rua = rua.Substring(0, 50);
+                                if (rua.Length > QuantidadeCaracteres_Endereco)
+                                    rua = rua.Substring(0, QuantidadeCaracteres_Endereco);
                                 bairro = dtCEP.Rows[0]["Bairro"].ToString();
                             }
                             cidade = dtCEP.Rows[0]["Cidade"].ToString();

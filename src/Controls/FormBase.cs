@@ -20,7 +20,7 @@ namespace Garlavel.Controls
         /// <summary>
         /// Size at the moment the window was last normal, used when restoring.
         /// </summary>
-        private System.Drawing.Size SizeOld;
+        private System.Drawing.Size fTamanhoNormal;
 
         public virtual void OnInterface()
         {
@@ -68,7 +68,7 @@ namespace Garlavel.Controls
         {
             base.OnShown(e);
             // Catches the first shown size so a restore before any minimize has a value.
-            SizeOld = Size;
+            fTamanhoNormal = Size;
         }
 
         protected override void WndProc(ref Message m)
@@ -78,7 +78,7 @@ namespace Garlavel.Controls
                 // Saved only from the normal state so a maximized size is never stored.
                 if (WindowState == FormWindowState.Normal)
                 {
-                    SizeOld = Size;
+                    fTamanhoNormal = Size;
                 }
             }
             else if (m.Msg == WM_SYSCOMMAND && (m.WParam.ToInt32() & 0xFFF0) == SC_RESTORE.ToInt32())
@@ -86,7 +86,7 @@ namespace Garlavel.Controls
                 // Applied before the base call, while the window still reports Minimized.
                 if (WindowState == FormWindowState.Minimized)
                 {
-                    Size = SizeOld;
+                    Size = fTamanhoNormal;
                 }
             }
 

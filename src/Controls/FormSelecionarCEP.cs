@@ -147,7 +147,7 @@ namespace Garlavel.Controls
         private void carregaUFs()
         {
             comboUF.Items.Clear();
-            using (var db = new DbSql("CEPs.mdb"))
+            using (var db = new DbSql(EnderecoEdit.BaseCEPs))
             {
                 using (var table = db.Fill(@"SELECT DISTINCT UF FROM TABELA_CIDADE"))
                 {
@@ -179,10 +179,10 @@ namespace Garlavel.Controls
             // The form owns the city table behind the DataView and releases it before rebinding.
             if (comboCidade.DataSource != null)
             {
-                var table = (DataView)comboCidade.DataSource;
-                table.Table.Dispose();
+                var view = (DataView)comboCidade.DataSource;
+                view.Table.Dispose();
             }
-            using (var db = new DbSql("CEPs.mdb"))
+            using (var db = new DbSql(EnderecoEdit.BaseCEPs))
             {
                 // A null state is treated as empty, and quotes are doubled for the Access literal.
                 var table = db.Fill(string.Format("SELECT NOME, CEP FROM TABELA_CIDADE WHERE TABELA_CIDADE.UF = '{0}' ORDER BY NOME", (uf ?? string.Empty).Replace("'", "''")));
@@ -226,11 +226,6 @@ namespace Garlavel.Controls
             {
                 cidade = comboCidade.Text.Trim();
             }
-            // Obtém o logradouro
-            if (!string.IsNullOrEmpty(this.textLogradouro.Text))
-            {
-                string logradouro = StringUtil.SemAcentos(this.textLogradouro.Text.Replace("'", "''").Replace("[", "").Replace("]", "").Replace("**", "*"));
-            }
             // Monta a Sql de pesquisa
             System.Collections.Generic.List<string> lstWhere = new System.Collections.Generic.List<string>();
             lstWhere.Add(string.Format("Tabela_Cidade.UF = '{0}'", comboUF.Text.Replace("'", "''")));
@@ -254,7 +249,7 @@ ORDER BY Tabela_Ruas.Nome";
             {
                 this.tableResultado.Dispose();
             }
-            using (var db = new DbSql("CEPs.mdb"))
+            using (var db = new DbSql(EnderecoEdit.BaseCEPs))
             {
                 this.tableResultado = db.Fill(sql);
             }
@@ -310,14 +305,12 @@ ORDER BY Tabela_Ruas.Nome";
                 var row = (DataRowView)gridResultados.CurrentRow.DataBoundItem;
                 var rua = row.Row;
                 fResultadoEndereco = rua["Rua"].ToString().Trim();
-                var tipoLogadouro = rua["TIPO_LOGRADOURO"].ToString();
-                var abreviacao = rua["ABREVIATURA"].ToString();
                 fResultadoEndereco = fResultadoEndereco.Trim();
                 // Street names are cut to 50 characters. For example, a 62-character name keeps
                 // its first 50.
-                if (fResultadoEndereco.Length > 50)
+                if (fResultadoEndereco.Length > EnderecoEdit.QuantidadeCaracteres_Endereco)
                 {
-                    fResultadoEndereco = fResultadoEndereco.Substring(0, 50);
+                    fResultadoEndereco = fResultadoEndereco.Substring(0, EnderecoEdit.QuantidadeCaracteres_Endereco);
                 }
                 // Obtém o nome do bairro
                 fResultadoBairro = rua["Bairro"].ToString();
@@ -332,14 +325,14 @@ ORDER BY Tabela_Ruas.Nome";
 
         private void selecionarLogradouro()
         {
-            bool adaptado = false;
+            bool encontrado = false;
             for (var linha = 0; linha < this.gridResultados.RowCount; linha++)
             {
                 // Cells[0] is the Rua column. The match is case-sensitive, but the text box forces
                 // upper case. Empty text matches the first row.
                 if (this.gridResultados.Rows[linha].Cells[0].Value.ToString().Contains(this.textLogradouro.Text))
                 {
-                    adaptado = true;
+                    encontrado = true;
                     // The current row is the one OK returns; making it current also selects it.
                     this.gridResultados.CurrentCell = this.gridResultados.Rows[linha].Cells[0];
                     // A match within the first rows is already visible, so there is no scroll. A
@@ -353,7 +346,7 @@ ORDER BY Tabela_Ruas.Nome";
                 }
             }
             // With no match, the list returns to the top.
-            if (!adaptado && this.gridResultados.RowCount > 0)
+            if (!encontrado && this.gridResultados.RowCount > 0)
             {
                 this.gridResultados.FirstDisplayedScrollingRowIndex = 0;
             }

@@ -77,9 +77,9 @@ namespace Garlavel.Controls
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            LinearGradientBrush lnGrBrush = new LinearGradientBrush(ClientRectangle, GradientStart, GradientEnd, Angle);
-            e.Graphics.FillRectangle(lnGrBrush, ClientRectangle);
-            lnGrBrush.Dispose();
+            LinearGradientBrush pincel = new LinearGradientBrush(ClientRectangle, GradientStart, GradientEnd, Angle);
+            e.Graphics.FillRectangle(pincel, ClientRectangle);
+            pincel.Dispose();
         }
     }
 }

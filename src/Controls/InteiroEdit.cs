@@ -8,7 +8,7 @@ namespace Garlavel.Controls
     /// Caixa de número inteiro: aceita só dígitos, e vazia vale 0.
     /// </summary>
     [ToolboxItem(true)]
-    public class InteitoEdit : TextBox, IDataField
+    public class InteiroEdit : TextBox, IDataField
     {
         #region Declaração de Variáveis
         private string fDataField;

@@ -22,7 +22,7 @@ namespace Garlavel.Controls
         /// </summary>
         static List<DataGridViewEdit> Instancias = new List<DataGridViewEdit>();
 
-        static Color fAlternatingRowBackColor = Color.FromArgb(220, 234, 252);
+        static Color fAlternatingRowBackColor = TemaUtil.AlternativeRowBlueBackColor;
 
         public DataGridViewEdit()
             : base()
@@ -189,8 +189,6 @@ namespace Garlavel.Controls
 
                 }
             }
-
-            return;
         }
 
         void DataGridViewEdit_Disposed(object sender, EventArgs e)

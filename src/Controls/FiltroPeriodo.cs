@@ -4,7 +4,6 @@ namespace Garlavel.Controls
     using System.ComponentModel;
     using System.Drawing;
     using System.Drawing.Text;
-    using System.Threading;
     using System.Windows.Forms;
 
     /// <summary>
@@ -13,7 +12,6 @@ namespace Garlavel.Controls
     [DefaultEvent("DateChanged")]
     public class FiltroPeriodo : UserControl
     {
-        private EventHandler dateChangedHandler;
         private DataEdit fDataFinalControl;
         private DataEdit fDataInicialControl;
         private IContainer components;
@@ -27,37 +25,7 @@ namespace Garlavel.Controls
         }
 
         [Category("Action")]
-        public event EventHandler DateChanged
-        {
-            add
-            {
-                EventHandler handler2;
-                // Lock-free add: retries until no other thread swapped the delegate between the
-                // read and the CompareExchange.
-                EventHandler dateChanged = this.dateChangedHandler;
-                do
-                {
-                    handler2 = dateChanged;
-                    EventHandler handler3 = (EventHandler) Delegate.Combine(handler2, value);
-                    dateChanged = Interlocked.CompareExchange<EventHandler>(ref this.dateChangedHandler, handler3, handler2);
-                }
-                while (dateChanged != handler2);
-            }
-            remove
-            {
-                EventHandler handler2;
-                // Same retry loop as add; removing a handler that was never added leaves the list
-                // unchanged.
-                EventHandler dateChanged = this.dateChangedHandler;
-                do
-                {
-                    handler2 = dateChanged;
-                    EventHandler handler3 = (EventHandler) Delegate.Remove(handler2, value);
-                    dateChanged = Interlocked.CompareExchange<EventHandler>(ref this.dateChangedHandler, handler3, handler2);
-                }
-                while (dateChanged != handler2);
-            }
-        }
+        public event EventHandler DateChanged;
 
         public DataEdit DataFinalControl
         {
@@ -196,11 +164,9 @@ namespace Garlavel.Controls
             {
                 this.DataFinalControl.Text = DateTime.Today.ToString("dd/MM/yyyy");
             }
-            // Reads the delegate field once, so the check and the call use the same field; a
-            // handler removed on another thread in between can still be called.
-            if (this.dateChangedHandler != null)
+            if (this.DateChanged != null)
             {
-                this.dateChangedHandler(this, EventArgs.Empty);
+                this.DateChanged(this, EventArgs.Empty);
             }
         }
 
@@ -218,9 +184,9 @@ namespace Garlavel.Controls
             {
                 this.DataFinalControl.Text = DateTime.Today.ToString("dd/MM/yyyy");
             }
-            if (this.dateChangedHandler != null)
+            if (this.DateChanged != null)
             {
-                this.dateChangedHandler(this, EventArgs.Empty);
+                this.DateChanged(this, EventArgs.Empty);
             }
         }
 

@@ -126,28 +126,28 @@ namespace Garlavel.Controls
 
         protected override void OnValidating(System.ComponentModel.CancelEventArgs e)
         {
-            bool fB;
+            bool vazio;
             if ( this.UseMaskFormat ) {
-                fB = this.Text.Replace(" ", "").Replace("/", "").Length == 0;
+                vazio = this.Text.Replace(" ", "").Replace("/", "").Length == 0;
             }
             else
             {
-                fB = string.IsNullOrEmpty(this.Text);
+                vazio = string.IsNullOrEmpty(this.Text);
             }
 
             // Completion runs only when the masked parse fails and the box is not blank, so full
             // dates pass untouched and an empty box stays empty.
-            if (this.ValidateText() == null && !fB)
+            if (this.ValidateText() == null && !vazio)
             {
-                string[] fMasks = this.Text.Split('/');
+                string[] partes = this.Text.Split('/');
                 int day = 0;
                 int month = 0;
                 int year = 0;
                 // A lone number is taken as a day of the current month; "5" in March 2024 becomes
                 // "05/03/2024", and a zero day or one past the month's end yields today instead.
-                if (fMasks.Length == 1)
+                if (partes.Length == 1)
                 {
-                    if (int.TryParse(fMasks[0], out day))
+                    if (int.TryParse(partes[0], out day))
                     {
                         if (day > 0 && day <= DateTime.DaysInMonth(DateTime.Today.Year, DateTime.Today.Month))
                         {
@@ -159,10 +159,10 @@ namespace Garlavel.Controls
                     else
                         this.ResetText();
                 }
-                else if (fMasks.Length == 2)
+                else if (partes.Length == 2)
                 {
-                    int.TryParse(fMasks[0], out day);
-                    int.TryParse(fMasks[1], out month);
+                    int.TryParse(partes[0], out day);
+                    int.TryParse(partes[1], out month);
 
                     // A missing, zero or out-of-range month falls back to the current month, and a
                     // zero day to today's day; "31/2" clamps the day to the last day of February
@@ -171,8 +171,6 @@ namespace Garlavel.Controls
                         month = DateTime.Today.Month;
                     if (month > 12)
                         month = DateTime.Today.Month;
-                    if (month == 0)
-                        month = DateTime.Today.Month;
                     if (day == 0)
                         day = DateTime.Today.Day;
                     if (day > DateTime.DaysInMonth(DateTime.Today.Year, month))
@@ -180,21 +178,21 @@ namespace Garlavel.Controls
 
                     this.Text = new DateTime(DateTime.Today.Year, month, day).ToString("dd/MM/yyyy");
                 }
-                else if (fMasks.Length == 3)
+                else if (partes.Length == 3)
                 {
-                    int.TryParse(fMasks[0], out day);
-                    int.TryParse(fMasks[1], out month);
-                    int.TryParse(fMasks[2], out year);
+                    int.TryParse(partes[0], out day);
+                    int.TryParse(partes[1], out month);
+                    int.TryParse(partes[2], out year);
 
                     // Two-digit years within ten years ahead of the current year's last two digits
                     // stay in this century, later ones go back a century: in 2024, "30" gives 2030
                     // and "40" gives 1940.
-                    if (fMasks[2].Length == 2)
+                    if (partes[2].Length == 2)
                     {
                         try
                         {
-                            int I = int.Parse(DateTime.Today.Year.ToString("0000").Substring(2, 2));
-                            if (year > I + 10)
+                            int anoCurto = int.Parse(DateTime.Today.Year.ToString("0000").Substring(2, 2));
+                            if (year > anoCurto + 10)
                             {
                                 year = int.Parse(DateTime.Today.Year.ToString("0000").Substring(0, 2) + "00") - 100 + year;
                             }
@@ -234,17 +232,17 @@ namespace Garlavel.Controls
                 && this.Text.Length == 8)
             {
                 // This splits the parsed date written as day/month/two-digit year.
-                string[] fMasks = ((DateTime)this.ValidateText()).ToString("dd'/'MM'/'yy").Split('/');
+                string[] partes = ((DateTime)this.ValidateText()).ToString("dd'/'MM'/'yy").Split('/');
 
-                if (fMasks.Length == 3)
+                if (partes.Length == 3)
                 {
                     int day = 0;
                     int month = 0;
                     int year = 0;
 
-                    int.TryParse(fMasks[0], out day);
-                    int.TryParse(fMasks[1], out month);
-                    int.TryParse(fMasks[2], out year);
+                    int.TryParse(partes[0], out day);
+                    int.TryParse(partes[1], out month);
+                    int.TryParse(partes[2], out year);
                     year += 2000;
 
                     if (year == 0 || year <= 1760)
@@ -280,11 +278,11 @@ namespace Garlavel.Controls
             {
                 // An unparseable or empty text gives DateTime.MinValue, which EditValue maps to
                 // null through its zero Ticks.
-                DateTime? fTime = (DateTime?)this.ValidateText();
+                DateTime? data = (DateTime?)this.ValidateText();
 
-                if (fTime.HasValue)
+                if (data.HasValue)
                 {
-                    return fTime.Value;
+                    return data.Value;
                 }
                 else
                 {
@@ -318,11 +316,11 @@ namespace Garlavel.Controls
                 {
                     if (value is DateTime)
                     {
-                        DateTime fDate = (DateTime)value;
+                        DateTime data = (DateTime)value;
 
                         // Zero-tick dates are treated as empty, mirroring the getter, so a null
                         // round trip clears the box.
-                        if (fDate.Ticks > 0)
+                        if (data.Ticks > 0)
                         {
                             this.Text = ((DateTime)value).ToString("dd/MM/yyyy");
                         }
@@ -334,15 +332,15 @@ namespace Garlavel.Controls
                     }
                     else if (value is string)
                     {
-                        DateTime fDate = new DateTime();
+                        DateTime data = new DateTime();
 
                         // Strings parse with the current culture; values of any other type are
                         // ignored and leave the text as it was.
-                        if (DateTime.TryParse(value.ToString(), out fDate))
+                        if (DateTime.TryParse(value.ToString(), out data))
                         {
-                            if (fDate.Ticks > 0)
+                            if (data.Ticks > 0)
                             {
-                                this.Text = fDate.ToString("dd/MM/yyyy");
+                                this.Text = data.ToString("dd/MM/yyyy");
                             }
                             else
                             {
