@@ -30,7 +30,7 @@ namespace Garlavel
 		public static string GetTamanhoArquivoFormatado(string arquivo)
 		{
 			long bytes = GetTamanhoArquivo(arquivo);
-			string[] suf = {
+			string[] sufixos = {
 				" Bytes",
 				" KB",
 				" MB",
@@ -41,12 +41,12 @@ namespace Garlavel
 			};
 			//Longs run out around EB
 			if (bytes == 0L) {
-				return "0" + suf[0];
+				return "0" + sufixos[0];
 			}
 			long absbytes = Math.Abs(bytes);
-			int longx = Convert.ToInt32(Math.Floor(Math.Log((double)absbytes, 1024)));
-			double num = Math.Round(absbytes / (double)Math.Pow(1024, (int)longx), 1);
-			return (Math.Sign(bytes) * num) + suf[longx];
+			int ordem = Convert.ToInt32(Math.Floor(Math.Log(absbytes, 1024)));
+			double num = Math.Round(absbytes / Math.Pow(1024, ordem), 1);
+			return (Math.Sign(bytes) * num) + sufixos[ordem];
 		}
 
 		/// <summary>
