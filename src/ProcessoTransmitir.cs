@@ -312,6 +312,8 @@ namespace Garlavel
                     // Tentativa counts failures since the last warning. A missing value counts as
                     // 0, so the first failure gives 1.
                     int tentativa = item.Field<Nullable<int>>("Tentativa").GetValueOrDefault() + 1;
+                    // This failure's number among all attempts, which never resets.
+                    int tentativaLimite = item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1;
                     if (tentativa >= this.Servidor.TransmissaoAvisoFalharTentativas)
                     {
                         // Resetting to 0 restarts the warning count, so the warning repeats once
@@ -320,18 +322,18 @@ namespace Garlavel
                         // growing, and it is the value that filters retries.
                         tentativa = 0;
                         if (this.UsarAvisos)
-                            Servicos.OnAvisar(Avisos.TransmissaoFalhar, string.Format("Falha ao tentar transmitir pela {3}ª vez o Cupom nº {0}-{1}: {2}", item["Numero"], item["Maquina"], msg.Replace("§", System.Environment.NewLine), item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1), cmd.Link);
+                            Servicos.OnAvisar(Avisos.TransmissaoFalhar, string.Format("Falha ao tentar transmitir pela {3}ª vez o Cupom nº {0}-{1}: {2}", item["Numero"], item["Maquina"], msg.Replace("§", System.Environment.NewLine), tentativaLimite), cmd.Link);
                     }
 
                     // atualizar a notaControle
-                    controleNotaAtualizar(cmd.Link, false, msg.Replace("§", System.Environment.NewLine), tentativa, (item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1));
+                    controleNotaAtualizar(cmd.Link, false, msg.Replace("§", System.Environment.NewLine), tentativa, tentativaLimite);
 
                     // atualizar controle visual
                     item["Tentativa"] = tentativa;
                     // TentativaLimite never resets here. Once it reaches
                     // TransmissaoLimiteTentativas (when that setting is nonzero), both selections
                     // in OnProcessar skip the receipt.
-                    item["TentativaLimite"] = item.Field<Nullable<int>>("TentativaLimite").GetValueOrDefault() + 1;
+                    item["TentativaLimite"] = tentativaLimite;
                     Servicos.OnSetTentativa(Avisos.TransmissaoFalhar, cmd.Link, tentativa);
                 }
             }

@@ -1682,10 +1682,7 @@ namespace Garlavel
                 // A null table or one without columns means the query did not run, so the current list
                 // and alerts are kept untouched.
                 if (tb == null || tb.Columns.Count == 0)
-                {
-                    atualizarCupomsStatus = false;
                     return;
-                }
 
                 if (tb.Rows.Count == 0)
                 {

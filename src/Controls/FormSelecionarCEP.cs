@@ -305,7 +305,6 @@ ORDER BY Tabela_Ruas.Nome";
                 var row = (DataRowView)gridResultados.CurrentRow.DataBoundItem;
                 var rua = row.Row;
                 fResultadoEndereco = rua["Rua"].ToString().Trim();
-                fResultadoEndereco = fResultadoEndereco.Trim();
                 // Street names are cut to 50 characters. For example, a 62-character name keeps
                 // its first 50.
                 if (fResultadoEndereco.Length > EnderecoEdit.QuantidadeCaracteres_Endereco)
