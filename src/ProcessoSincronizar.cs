@@ -319,9 +319,14 @@ namespace Garlavel
                         {
                             lstDirs.AddRange(Directory.GetDirectories(Path.Combine(item.Caminho, Servidor.CAMINHO_LOCAL_XMLs, string.Format(Servidor.CAMINHO_NFCe_PDV, item.Numero)), filtro));
                         }
+                        catch (DirectoryNotFoundException)
+                        {
+                            // The PDV has no XML folder yet: nothing to copy, not a failure.
+                        }
                         catch (Exception)
                         {
-                            // The PDV's folder could not be listed, so the pass counts as failed.
+                            // The PDV's folder exists but could not be listed, so the pass counts
+                            // as failed.
                             this.fStatusFalha = true;
                         }
                     }

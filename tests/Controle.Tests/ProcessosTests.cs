@@ -69,6 +69,14 @@ namespace Controle.Tests
             copiados.Clear();
             Rodar(processo);
             Assert.Equal(new[] { false, false, false }, copiados.ToArray());
+
+            // Caixa 2 reachable again, with no XML yet: the pass clears the warning.
+            Tabela_CFe_PDV caixa2 = new Tabela_CFe_PDV();
+            caixa2.Carregar(new DbSql(), "Numero = 2");
+            caixa2.Caminho = PastaNova();
+            caixa2.Gravar(new DbSql());
+            Rodar(processo);
+            Assert.Empty(fServidor.Alertas);
         }
 
         [Fact]
