@@ -297,14 +297,14 @@ namespace Garlavel
             foreach (PDV item in pdvs)
             {
                 pdvGerenciados.Add(item.Numero, item);
+                string pastaPdv = Path.Combine(item.Caminho, Servidor.CAMINHO_LOCAL_XMLs, string.Format(Servidor.CAMINHO_NFCe_PDV, item.Numero));
                 // An empty period list or a "????" entry means every month folder of the PDV is
                 // listed instead of only the configured months.
                 if (this.Periodos.Count == 0 || this.Periodos.FirstOrDefault(f => f == "????") != null)
                 {
-                    filtro = Path.Combine(item.Caminho, Servidor.CAMINHO_LOCAL_XMLs, string.Format(Servidor.CAMINHO_NFCe_PDV, item.Numero));
-                    if (Directory.Exists(filtro))
+                    if (Directory.Exists(pastaPdv))
                     {
-                        lstDirs.AddRange(Directory.GetDirectories(filtro, "????-??"));
+                        lstDirs.AddRange(Directory.GetDirectories(pastaPdv, "????-??"));
                     }
                 }
                 else
@@ -317,7 +317,7 @@ namespace Garlavel
                         filtro = string.Format("??{0}-{1}", periodo.Substring(0, 2), periodo.Substring(2, 2));
                         try
                         {
-                            lstDirs.AddRange(Directory.GetDirectories(Path.Combine(item.Caminho, Servidor.CAMINHO_LOCAL_XMLs, string.Format(Servidor.CAMINHO_NFCe_PDV, item.Numero)), filtro));
+                            lstDirs.AddRange(Directory.GetDirectories(pastaPdv, filtro));
                         }
                         catch (DirectoryNotFoundException)
                         {
